@@ -151,7 +151,7 @@ public class GamePlay : MonoBehaviour
 		this.Wheel.OnWheelReceivedExpliciteRotation += new Wheel.WheelReceivedExpliciteRotation(this.HandleOnWheelReceivedExpliciteRotation);
 		this.QuestionPanel.OnGuessCorrect += new QuestionPanel.GuessCorrectHandler(this.QuestionPanel_OnGuessCorrect);
 		this.QuestionPanel.OnGuessedWrong += new QuestionPanel.GuessCorrectHandler(this.QuestionPanel_OnGuessedWrong);
-		if (this.m_gameMode == GameMode.OfflineComputer || this.m_gameMode == GameMode.MultyPass || this.m_gameMode == GameMode.OnlineBot)
+		if (this.m_gameMode == GameMode.OfflineComputer || this.m_gameMode == GameMode.OfflineMultiPlayer || this.m_gameMode == GameMode.OnlineBot)
 		{
 			this.initOfflineMode();
 		}
@@ -718,7 +718,7 @@ public class GamePlay : MonoBehaviour
 			this.loadScene = GamePlay.LoadSceneMode.GameoverOnlineScene;
 			this.displayAdMobInter();
 		}
-		else if (this.m_gameMode == GameMode.MultyPass)
+		else if (this.m_gameMode == GameMode.OfflineMultiPlayer)
 		{
 			AchievementManager.Instance.ProgressSideBySideMatchCount();
 			this.loadScene = GamePlay.LoadSceneMode.MenuScene;
@@ -777,7 +777,7 @@ public class GamePlay : MonoBehaviour
 		Time.timeScale = 1f;
 		// Leaving any non-friend game marks the local player as the quitter and applies the XP
 		// penalty before returning to the menu.
-		if (this.m_gameMode == GameMode.OnlineBot || this.m_gameMode == GameMode.OfflineComputer || this.m_gameMode == GameMode.MultyPass)
+		if (this.m_gameMode == GameMode.OnlineBot || this.m_gameMode == GameMode.OfflineComputer || this.m_gameMode == GameMode.OfflineMultiPlayer)
 		{
 			ScoreManager.Instance.Player1TerminatedGame = true;
 			new LogEventRequest_EVT_XP_PENALTY().Set_terminatedPlayerId(this.Player1.UserId).Send(new Action<LogEventResponse>(delegate(LogEventResponse response)
@@ -961,7 +961,7 @@ public class GamePlay : MonoBehaviour
 		else
 		{
 			this.Wheel.AllowSpin = true;
-			if (this.m_gameMode != GameMode.MultyPass)
+			if (this.m_gameMode != GameMode.OfflineMultiPlayer)
 			{
 				this.toggleTurnIndicator(true);
 			}
@@ -1356,7 +1356,7 @@ public class GamePlay : MonoBehaviour
 		this.m_nmbrOfQuestions = PlayerPrefs.GetInt(PrefKeys.NUMBER_OF_QUESTIONS);
 		this.Player1.Name = PlayerPrefs.GetString(PrefKeys.PLAYER1_DISPLAY_NAME);
 		this.Player2.Name = PlayerPrefs.GetString(PrefKeys.PLAYER2_DISPLAY_NAME);
-		if (this.m_gameMode == GameMode.MultyPass)
+		if (this.m_gameMode == GameMode.OfflineMultiPlayer)
 		{
 			this.m_currentPlayer = this.Player1;
 			this.Player1.IsActive = true;
@@ -1413,7 +1413,7 @@ public class GamePlay : MonoBehaviour
 		{
 			this.toggleGuessAndUseWovelButtons(true);
 		}
-		if (this.m_gameMode == GameMode.OfflineComputer || this.m_gameMode == GameMode.MultyPass)
+		if (this.m_gameMode == GameMode.OfflineComputer || this.m_gameMode == GameMode.OfflineMultiPlayer)
 		{
 			PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, 1);
 		}
@@ -1659,7 +1659,7 @@ public class GamePlay : MonoBehaviour
 	}
 	public void BtnBackToMenu()
 	{
-		if (this.m_gameMode == GameMode.FacebookFriends || this.m_gameMode == GameMode.OnlineBot || this.m_gameMode == GameMode.OfflineComputer || this.m_gameMode == GameMode.MultyPass)
+		if (this.m_gameMode == GameMode.FacebookFriends || this.m_gameMode == GameMode.OnlineBot || this.m_gameMode == GameMode.OfflineComputer || this.m_gameMode == GameMode.OfflineMultiPlayer)
 		{
 			MessageBox messageBox = this.instantiateMessageBox();
 			messageBox.CharacterSpriteId = 1;

@@ -232,7 +232,7 @@ public class GameSparksChallengeManager : MonoBehaviour
 		}
 
 		
-		PlayerPrefs.SetInt(PrefKeys.GAME_MODE, (int)GameMode.OnlinePlayer);
+		PlayerPrefs.SetInt(PrefKeys.GAME_MODE, (int)GameMode.FacebookFriends);
 		PlayerPrefs.SetString(PrefKeys.QUESTION_CATEGORY_NAME, usedCategoryName);
 		PlayerPrefs.SetString(PrefKeys.CHALLANGE_BEGIN_QUESTION, challangeCategoryBeginQuestion);				
 		// The cast throws if the challenge script data has no nmbrOfQuestions.

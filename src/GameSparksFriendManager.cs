@@ -41,7 +41,7 @@ public class GameSparksFriendManager : MonoBehaviour {
         }
         m_friends.Clear();
 
-        if (FacebookChallenge.ListMode == MainMenuV2.MultiplayerListMode.Online)
+        if (FacebookChallenge.ListMode == MainMenuV2.MultiplayerListMode.Friends)
         {
             // Facebook game friends are fetched from inside this request's callback, so
             // wheel-online friends always come first in the grid.

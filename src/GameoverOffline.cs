@@ -219,7 +219,7 @@ public class GameoverOffline : MonoBehaviour
         GameMode gameMode = (GameMode)PlayerPrefs.GetInt(PrefKeys.GAME_MODE);
         if (gameMode==GameMode.OfflineComputer) {
             googleAnalytics.LogScreen("Offline Computer");  
-        } else if(gameMode==GameMode.Normal) {
+        } else if(gameMode==GameMode.OfflineMultiPlayer) {
              googleAnalytics.LogScreen("Offline Friend Match");  
         }    
         int category = QuestionManager.Instance.GetRandomCategoryIndex();

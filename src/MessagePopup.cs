@@ -50,7 +50,7 @@ public class MessagePopup : MonoBehaviour {
         if (sceneName != "FacebookChallenge")
         {
             // Tells the list scene to open in received-challenges mode.
-            PlayerPrefs.SetInt(PrefKeys.MULTIPLAYER_LIST_MODE, (int)MultiplayerListMode.FacebookChallengeReceived);
+            PlayerPrefs.SetInt(PrefKeys.MULTIPLAYER_LIST_MODE, (int)MainMenuV2.MultiplayerListMode.ReceivedMatches);
             SceneManager.LoadScene("FacebookChallange");
         }
     }

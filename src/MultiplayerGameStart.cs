@@ -90,7 +90,7 @@ public class MultiplayerGameStart : MonoBehaviour
                 else
                 {
                     // Only on success does the local player become Player1.
-                    PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)MultiplayerPlayerMode.Player1);
+                    PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenged);
                 }
             });
     }

@@ -1,0 +1,5 @@
+public enum ConsumableTypeEnum
+{
+	Coins,
+	Gems
+}

@@ -1,0 +1,5 @@
+public enum NonConsumableTypeEnum
+{
+	RemoveAds,
+	UnlimitedLife
+}

@@ -1,0 +1,34 @@
+// Stand-in for NGUI's widgets (UIWidget, UILabel, UISprite, UI2DSprite, UITexture): they hold the
+// state the game sets (text, sprite name, fill, colour, alpha, texture) and draw nothing.
+using UnityEngine;
+
+public class UIWidget : MonoBehaviour
+{
+	public Color color = Color.white;
+
+	public float alpha
+	{
+		get { return color.a; }
+		set { color.a = value; }
+	}
+}
+
+public class UILabel : UIWidget
+{
+	public string text = "";
+}
+
+public class UISprite : UIWidget
+{
+	public string spriteName = "";
+	public float fillAmount = 1f;
+}
+
+public class UI2DSprite : UIWidget
+{
+}
+
+public class UITexture : UIWidget
+{
+	public Texture mainTexture;
+}
