@@ -63,14 +63,14 @@ public class GameOver : MonoBehaviour
 
         googleAnalytics.LogScreen("Gameover Network");
 
+        // These three handlers are subscribed here, the achievement one before updateView
+        // progresses achievements. OnDestroy removes only the achievement handler.
+        AchievementManager.Instance.OnAchievementAccomplished += achievement_OnAchievementAccomplished;
         updateView();
         toggleSound();
         if (!Facebook.Unity.FB.IsLoggedIn)
             BtnFBShare.gameObject.SetActive(false);
 
-        // These three handlers are subscribed here. OnDestroy removes only the achievement
-        // handler.
-        AchievementManager.Instance.OnAchievementAccomplished += achievement_OnAchievementAccomplished;
         CurrencyManager.Instance.OnCurrenciesReceived += currencyManager_CurrenciesUpdated;
         GameSparksLoginManager.Instance.OnPlayerStatsReceived += gamesparksLoginManager_PlayerStatsReceived;
     }

@@ -16,6 +16,7 @@ public class ToggleButton : MonoBehaviour {
 
 	void Awake () {
 		toggleButton = gameObject.GetComponent<UIButton>();
+		isOn = DefaultOn;
 	}
 
 	public void OnClicked() {

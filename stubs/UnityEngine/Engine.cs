@@ -37,7 +37,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in objects) MarkDestroyed(go);
+			foreach (GameObject go in objects.ToArray()) MarkDestroyed(go);
 			objects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
@@ -157,7 +157,11 @@ namespace UnityEngine
 		internal static Component CreateComponent(Type type)
 		{
 			ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			return (Component)(ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(type));
+			if (ctor != null) return (Component)ctor.Invoke(null);
+			// The engine makes a component without its constructor; the engine's own part still starts.
+			Component component = (Component)RuntimeHelpers.GetUninitializedObject(type);
+			typeof(MonoBehaviour).GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(component, null);
+			return component;
 		}
 
 		internal static void Added(Component c)

@@ -15,5 +15,5 @@ namespace UnityEngine.SceneManagement
 }
 
 // Stand-ins for UnityEngine.UI and UnityEngine.Networking: the code only names the namespaces.
-namespace UnityEngine.UI { }
-namespace UnityEngine.Networking { }
+namespace UnityEngine.UI { internal static class Namespace { } }
+namespace UnityEngine.Networking { internal static class Namespace { } }
