@@ -11,14 +11,18 @@ using UnityEngine;
 
 static class Program
 {
+	static int printed;
+
 	static void Main()
 	{
 		Console.OutputEncoding = System.Text.Encoding.UTF8;
 		Engine.Reset();
+		Debug.Echo = false;
 		PlayerPrefs.FilePath = Path.Combine(AppContext.BaseDirectory, "prefs.json");
 		Views.Register();
 		Engine.LoadScene("Intro");
 		Engine.Run(1f);
+		PrintLog();
 		Show();
 		string line;
 		while ((line = Console.ReadLine()) != null)
@@ -34,6 +38,7 @@ static class Program
 			{
 				Console.WriteLine("! " + e.Message);
 			}
+			PrintLog();
 		}
 		PlayerPrefs.Save();
 	}
@@ -93,6 +98,13 @@ static class Program
 		return go;
 	}
 
+	/// <summary>The log lines since the last print, but the debug panel's values.</summary>
+	static void PrintLog()
+	{
+		for (; printed < Debug.History.Count; printed++)
+			if (!Debug.History[printed].StartsWith(DebugPanel.Prefix)) Console.WriteLine(Debug.History[printed]);
+	}
+
 	static void Show()
 	{
 		Console.WriteLine("--- " + Engine.ActiveScene);
@@ -101,6 +113,8 @@ static class Program
 			UILabel label = go.GetComponent<UILabel>();
 			UISprite sprite = go.GetComponent<UISprite>();
 			if (label != null && label.enabled && label.text.Length > 0) Console.WriteLine(Engine.PathOf(go) + ": " + label.text);
+			UIInput input = go.GetComponent<UIInput>();
+			if (input != null) Console.WriteLine(Engine.PathOf(go) + ": <" + input.value + ">");
 			if (sprite != null && sprite.enabled && sprite.spriteName.Length > 0) Console.WriteLine(Engine.PathOf(go) + " [" + sprite.spriteName + "]");
 		}
 		Console.WriteLine("---");

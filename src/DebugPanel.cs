@@ -1,17 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Debug output by key and optional category, written to the log.
+/// Debug output by key and optional category, written to the log after Prefix.
 /// </summary>
 public static class DebugPanel
 {
+	public const string Prefix = "DebugPanel ";
+
 	public static void Log(string key, object value)
 	{
-		Debug.Log(key + ": " + value);
+		Debug.Log(Prefix + key + ": " + value);
 	}
 
 	public static void Log(string key, string category, object value)
 	{
-		Debug.Log("[" + category + "] " + key + ": " + value);
+		Debug.Log(Prefix + "[" + category + "] " + key + ": " + value);
 	}
 }

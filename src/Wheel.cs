@@ -24,7 +24,7 @@ public class Wheel : MonoBehaviour
 	public event WheelReceivedExpliciteRotation OnWheelReceivedExpliciteRotation;
 
 	public Pin Pin;
-	public bool AllowSpin;
+	public bool AllowSpin = true;
 	// A swipe shorter than this, in screen points, is too slow to turn the wheel.
 	public float MinSwipeLength = 100f;
 	// Scales the last swipe step into the impulse pushed at the swipe's end point.

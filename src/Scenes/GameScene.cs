@@ -23,6 +23,8 @@ public static partial class Views
 		game.Keyboard_EN = keyboard("Keyboard_EN", t, new string[] { "B", "C", "D", "F", "G", "H", "J", "K", "L", "M", "N", "P", "Q", "R", "S", "T", "V", "W", "X", "Y", "Z" }, new string[] { "A", "E", "I", "O", "U" });
 		game.Player1 = View.Script<Player>("Player1", t, "LevelStar", "ProfilePicture", "NetworkStatusSprite", "ActiveSprite");
 		game.Player2 = View.Script<Player>("Player2", t, "LevelStar", "ProfilePicture", "NetworkStatusSprite", "ActiveSprite");
+		game.Player1.ActiveSprite.spriteName = "turn";
+		game.Player2.ActiveSprite.spriteName = "turn";
 		game.QuestionPanel = View.Script<QuestionPanel>("QuestionPanel", t);
 		game.QuestionPanel.gameObject.AddComponent<AudioSource>();
 		game.GuessButton = View.Button("GuessButton", t, game, "BtnSolve");
@@ -96,6 +98,7 @@ public static partial class Views
 		foreach (string letter in letters)
 		{
 			UIButton key = View.Button("KBLetter_" + letter, container, null, null);
+			key.normalSprite = "";
 			key.gameObject.AddComponent<UIPlaySound>();
 			View.Label("Label", key.transform, letter);
 		}

@@ -104,7 +104,7 @@ public static class View
 			return null;
 		}
 		Transform found = script.transform.Find(name);
-		if (found == null && Engine.BuildingAsset == 0)
+		if (found == null && Engine.BuildingAsset == 0 && type.Assembly == typeof(View).Assembly)
 		{
 			GameObject named = GameObject.Find(name);
 			found = named != null && named.GetComponent(type) != null ? named.transform : null;
