@@ -15,7 +15,14 @@ public class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-	public string text = "";
+	string mText = "";
+
+	/// <summary>As in NGUI, null is kept as an empty text.</summary>
+	public string text
+	{
+		get { return mText; }
+		set { mText = value ?? ""; }
+	}
 }
 
 public class UISprite : UIWidget
