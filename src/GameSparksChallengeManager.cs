@@ -113,6 +113,8 @@ public class GameSparksChallengeManager : MonoBehaviour
 			PlayerPrefs.SetInt(PrefKeys.FACEBOOK_CHALLENGE_LOAD_MODE, (int)ManagerMode.Idle);
 		}
 		toggleSound();
+		GetReceivedChallenges();
+		GetIssuedChallenges();
 	}
 	
 	/// <summary>
@@ -204,7 +206,7 @@ public class GameSparksChallengeManager : MonoBehaviour
 		string challengerDiaplayName = scriptData.GetString("challengerDisplayName");
 		string challangerAvatarName = scriptData.GetString("challengerAvatarName");
 		string challengerFBId = message.Challenge.Challenger.ExternalIds.GetString("FB");
-		if(challengerFacebookId != String.Empty)
+		if(challengerFBId != null && challengerFBId != String.Empty)
 		{					
 			challengerDiaplayName = message.Challenge.Challenger.Name;
 		}
@@ -535,7 +537,7 @@ public class GameSparksChallengeManager : MonoBehaviour
 	
 	/// <summary>
 	/// The accepting side runs as Challenger, and challengerUserId is the player to ping. The
-	/// counter resets so a new wait gets the full 60 seconds.
+	/// counter and the challenger's last decision reset so a new wait gets the full 60 seconds.
 	/// </summary>
 	void onInviteAccepted(string challengeId, string challengedName, string challengerUserId, string challangerFbId, string challengerDisplayName)
 	{
@@ -543,6 +545,7 @@ public class GameSparksChallengeManager : MonoBehaviour
 		m_acceptingChallengerName = challengerDisplayName;
 		m_acceptingChallengeId = challengeId;
 		m_consequentPingErrorCount = 0;
+		m_ChallengerStartGameAction = ChallengerStartGameAction.Unknown;
 
 		MessageBox messageBox = instantiateMessageBox();
 		messageBox.ToggleSpinner = true;
