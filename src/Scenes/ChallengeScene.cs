@@ -12,6 +12,7 @@ public static partial class Views
 		GameSparksFriendManager friends = View.Node<GameSparksFriendManager>("GameSparksFriendManager", ui);
 		View.Button("BtnFacebookInvite", friends.transform, friends, "BtnFacebookShare");
 		View.Wire(friends, "EmptyListContainer");
+		View.Label("Label", friends.EmptyListContainer, "No friends to show yet.");
 
 		FacebookChallenge challenge = View.Node<FacebookChallenge>("FacebookChallenge", ui);
 		View.Button("FacebookShareButton", challenge.transform, friends, "BtnFacebookShare").gameObject.SetActive(false);
@@ -34,6 +35,10 @@ public static partial class Views
 		questions.onChange.Add(new EventDelegate(start, "OnNumberOfQuestionsSelected"));
 		View.Button("OnAcceptStartGame", start.transform, start, "OnAcceptStartGame");
 		View.Wire(start);
+		// No script opens the pre-match panel: the scene's button shows it, once a challenge's row
+		// was accepted, so its Start reads that challenger.
+		start.gameObject.SetActive(false);
+		View.Button("BtnMultiplayerGameStart", manager.transform, null, null).onClick.Add(new EventDelegate(delegate { start.gameObject.SetActive(true); }));
 	}
 
 	static GameObject FriendEntryPrefab()
