@@ -59,6 +59,10 @@ static class Program
 				float[] p = arg.Length == 0 ? new[] { -200f, 150f, 200f, 150f } : arg.Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 				UnityEngine.Object.FindObjectOfType<PanGesture>().Pan(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]));
 				break;
+			case "pick":
+				string[] pick = arg.Split(new[] { ' ' }, 2);
+				Find(pick[0]).GetComponent<UIPopupList>().value = pick[1];
+				break;
 			case "type":
 				TouchScreenKeyboard.Opened.text = arg;
 				TouchScreenKeyboard.Opened.done = true;
@@ -115,6 +119,8 @@ static class Program
 			if (label != null && label.enabled && label.text.Length > 0) Console.WriteLine(Engine.PathOf(go) + ": " + label.text);
 			UIInput input = go.GetComponent<UIInput>();
 			if (input != null) Console.WriteLine(Engine.PathOf(go) + ": <" + input.value + ">");
+			UIPopupList popup = go.GetComponent<UIPopupList>();
+			if (popup != null) Console.WriteLine(Engine.PathOf(go) + ": {" + string.Join(" | ", popup.items) + "} " + popup.value);
 			if (sprite != null && sprite.enabled && sprite.spriteName.Length > 0) Console.WriteLine(Engine.PathOf(go) + " [" + sprite.spriteName + "]");
 		}
 		Console.WriteLine("---");
