@@ -167,8 +167,10 @@ public class QuestionPanel : MonoBehaviour
 			return true;
 		}
 		ResetCurrentAnswerState();
-		// Raised on the next frame, after the caller has counted the error for the player on turn.
-		StartCoroutine(guessedWrong());
+		if (OnGuessedWrong != null)
+		{
+			OnGuessedWrong();
+		}
 		return false;
 	}
 
@@ -204,15 +206,6 @@ public class QuestionPanel : MonoBehaviour
 	public void toggleSound()
 	{
 		GetComponent<AudioSource>().enabled = SettingsManager.Instance.IsFxOn;
-	}
-
-	private IEnumerator guessedWrong()
-	{
-		yield return null;
-		if (OnGuessedWrong != null)
-		{
-			OnGuessedWrong();
-		}
 	}
 
 	private void setQuestion(string question)
