@@ -1,10 +1,14 @@
 // Test helpers: play the game as the host does, through the views of src/Scenes/, on a fresh
 // engine, stand-in server and PlayerPrefs for each test.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using GameSparks.Api.Messages;
 using System.IO;
 using System.Linq;
 using GameSparks.Core;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -33,6 +37,7 @@ static class Play
 		}
 		Engine.Reset();
 		PlayerPrefs.FilePath = prefsFile;
+		ClearHandlers();
 		Intro.IsGSAvailble = false;
 		Intro.UnlimtedCredits = false;
 		Intro.AdsRemoved = false;
@@ -43,6 +48,33 @@ static class Play
 		Engine.Run(0.1f);
 		Debug.History.Clear();
 		GSServer.Reset();
+	}
+
+	/// <summary>Drops the handlers that earlier tests left on static events and on the singletons,
+	/// as a new process has none.</summary>
+	static void ClearHandlers()
+	{
+		foreach (Type type in typeof(GamePlay).Assembly.GetTypes().Concat(typeof(ScriptMessage).Assembly.GetTypes().Where(t => t.Namespace == "GameSparks.Api.Messages")))
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly)
+				{
+					field.SetValue(null, null);
+				}
+				else if (field.FieldType == type && !type.IsSubclassOf(typeof(Object)) && field.GetValue(null) != null)
+				{
+					object instance = field.GetValue(null);
+					foreach (FieldInfo handler in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					{
+						if (typeof(Delegate).IsAssignableFrom(handler.FieldType))
+						{
+							handler.SetValue(instance, null);
+						}
+					}
+				}
+			}
+		}
 	}
 
 	/// <summary>Starts the game as a user does and runs until the main menu is up.</summary>
