@@ -15,7 +15,14 @@ public class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-	public string text = "";
+	string mText = "";
+
+	/// <summary>As in NGUI, a null text is kept as an empty one.</summary>
+	public string text
+	{
+		get { return mText; }
+		set { mText = value ?? ""; }
+	}
 }
 
 public class UISprite : UIWidget

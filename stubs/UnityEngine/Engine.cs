@@ -17,7 +17,7 @@ namespace UnityEngine
 		/// <summary>Scene builders by name, filled by the project's views.</summary>
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 
-		/// <summary>Raised at the start of every frame, before any Update.</summary>
+		/// <summary>Raised every frame after the Starts, before any Update.</summary>
 		public static event Action FrameStarted;
 
 		/// <summary>Raised by Reset so other stand-ins can clear their state.</summary>
@@ -76,7 +76,6 @@ namespace UnityEngine
 			if (pendingScene != null) LoadPending();
 			frame++;
 			Time.Advance(FrameTime);
-			if (FrameStarted != null) FrameStarted();
 			foreach (MonoBehaviour b in behaviours.ToArray())
 			{
 				if (!b.started && b.awoken && Runs(b))
@@ -85,6 +84,7 @@ namespace UnityEngine
 					Send(b, "Start");
 				}
 			}
+			if (FrameStarted != null) FrameStarted();
 			if (Time.timeScale > 0f)
 			{
 				SendAll("FixedUpdate");
