@@ -1,5 +1,5 @@
 // Stand-in for Google Mobile Ads (GoogleMobileAds.Api): there is no ad network here, so
-// interstitials and banners never load and nothing is shown.
+// interstitials and banners never load and nothing is shown; a banner records being taken down.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -42,10 +42,13 @@ namespace GoogleMobileAds.Api
 
 	public class BannerView
 	{
+		/// <summary>Recorded: the banner was taken down.</summary>
+		public bool Destroyed { get; private set; }
+
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
 
 		public void LoadAd(AdRequest request) { }
 
-		public void Destroy() { }
+		public void Destroy() { Destroyed = true; }
 	}
 }

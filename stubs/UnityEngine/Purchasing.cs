@@ -1,6 +1,7 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a store with no payments. It initialises on a
-// later frame with the products the builder holds; every purchase is declined unless a test sets
-// UnityPurchasing.TestPaid; nothing has a receipt.
+// later frame with the products the builder holds, or, while a test sets UnityPurchasing.Available
+// false (no network), keeps waiting as the store keeps retrying; every purchase is declined unless
+// a test sets UnityPurchasing.TestPaid; nothing has a receipt.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -142,6 +143,10 @@ namespace UnityEngine.Purchasing
 		/// (OnPurchaseFailed). False unless a test sets it; cleared by Engine.Reset.</summary>
 		public static bool TestPaid;
 
+		/// <summary>Test hook: while false there is no network and Initialize does not answer yet.
+		/// True unless a test clears it; set again by Engine.Reset.</summary>
+		public static bool Available = true;
+
 		static readonly List<Action> pending = new List<Action>();
 
 		static UnityPurchasing()
@@ -149,17 +154,19 @@ namespace UnityEngine.Purchasing
 			Engine.Resetting += delegate
 			{
 				TestPaid = false;
+				Available = true;
 				pending.Clear();
 			};
 			Engine.FrameStarted += delegate
 			{
+				if (!Available) return;
 				Action[] due = pending.ToArray();
 				pending.Clear();
 				foreach (Action a in due) a();
 			};
 		}
 
-		/// <summary>Answers the listener on the next frame, as the store would.</summary>
+		/// <summary>Answers the listener on the next frame it is available, as the store would.</summary>
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			StoreController controller = new StoreController(listener, builder.products.Select(d => new Product(d)).ToArray());
