@@ -162,11 +162,7 @@ public class GameoverOffline : MonoBehaviour
             }
         }
     }
-    /// <summary>
-    /// Unity does not call a method named Destroy as a lifecycle message, so this unsubscribe does
-    /// not run on its own.
-    /// </summary>
-    void Destroy()
+    void OnDestroy()
     {
         AchievementManager.Instance.OnAchievementAccomplished -= achievementManager_AchivementAccomplished;
     }

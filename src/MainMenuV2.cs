@@ -127,6 +127,8 @@ public class MainMenuV2 : MonoBehaviour {
 		//Refresh and display currency balance
 		CurrencyManager.Instance.OnCurrenciesReceived += new CurrencyManager.PlayerCurrenciesReceivedHandler(coinManager_OnCurrenciesReceived);
 		CurrencyManager.Instance.RequestAccountCurrencies();
+		//Load the player's shoping items, which sets them up on the first run
+		ShopManager.Instance.RequestPlayerShopItems(GameSparksLoginManager.userId);
 
 		int firstTimeRun = PlayerPrefs.GetInt(PrefKeys.FIRST_TIME_RUN,1);
 		if(firstTimeRun == 1){
@@ -237,7 +239,7 @@ public class MainMenuV2 : MonoBehaviour {
 		RankSprite.spriteName = stats.RankSpriteName;
 
 		//Track it by achievement
-		int oldRank = m_rank;
+		int oldRank = AchievementManager.Instance.PlayerRank;
 		m_rank = stats.Rank;
 		AchievementManager.Instance.PlayerRank = m_rank;
 		if(oldRank != 0 && m_rank > oldRank){
