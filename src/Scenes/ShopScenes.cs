@@ -22,7 +22,8 @@ public static partial class Views
 		store.gameObject.AddComponent<AudioSource>();
 		store.BtnBackSoundFx = View.Button("BtnBackToMenu", store.transform, store, "BtnBackToMenu").gameObject.AddComponent<UIPlaySound>();
 		View.Button("BtnRestore", store.transform, store, "BtnRestoreAction");
-		View.Wire(store, "EmptyListContainer");
+		emptyMessage(store.transform, "No products available.");
+		View.Wire(store);
 	}
 
 	/// <summary>Each counter AchievementManager keeps, as it stands when the scene loads.</summary>
@@ -50,7 +51,16 @@ public static partial class Views
 	{
 		ShopingAssets assets = View.Node<ShopingAssets>("ShopingAssets", null);
 		View.Button("BtnClose", assets.transform, assets, "BtnClose");
-		return View.Wire(assets, "EmptyListContainer").gameObject;
+		emptyMessage(assets.transform, "Your collection is empty.");
+		return View.Wire(assets).gameObject;
+	}
+
+	/// <summary>The hidden container a list shows when it has no entries, with its message.</summary>
+	static void emptyMessage(Transform parent, string text)
+	{
+		GameObject container = View.Node("EmptyListContainer", parent);
+		View.Label("Label", container.transform, text);
+		container.SetActive(false);
 	}
 
 	/// <summary>The item's icon is its button; the remove mark shows only in the owner's collection.</summary>
@@ -63,7 +73,10 @@ public static partial class Views
 		item.RemoveSprite = View.Node("RemoveSprite", item.transform).transform;
 		item.RemoveSprite.gameObject.SetActive(false);
 		View.Button("BtnRemoveItem", item.RemoveSprite, item, "BtnRemoveItem");
-		return View.Wire(item, "NotAvailableSprite").gameObject;
+		item.NotAvailableSprite = View.Node<UISprite>("NotAvailableSprite", item.transform).transform;
+		item.NotAvailableSprite.GetComponent<UISprite>().spriteName = "not_available";
+		item.NotAvailableSprite.gameObject.SetActive(false);
+		return View.Wire(item).gameObject;
 	}
 
 	static GameObject StoreEntryPrefab()
