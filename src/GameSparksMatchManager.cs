@@ -221,6 +221,7 @@ public class GameSparksMatchManager : MonoBehaviour {
         player1DisplayName = player1Name;
         if (!m_checking)//Use one check at the time
         {
+            m_checkingCanceled = false;
             // When automatic matching is off, a spinner dialog is shown, and closing it cancels
             // the search.
             if (!SettingsManager.Instance.IsAutoMatchAvailable)
