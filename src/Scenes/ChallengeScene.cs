@@ -15,7 +15,15 @@ public static partial class Views
 
 		FacebookChallenge challenge = View.Node<FacebookChallenge>("FacebookChallenge", ui);
 		View.Button("FacebookShareButton", challenge.transform, friends, "BtnFacebookShare").gameObject.SetActive(false);
-		View.Button("RandomPlayerButton", challenge.transform, challenge, "BtnRandomMatch").gameObject.SetActive(false);
+		UIButton random = View.Button("RandomPlayerButton", challenge.transform, null, null);
+		random.onClick.Add(new EventDelegate(delegate
+		{
+			if (challenge.IsMatchCreditsAvailable())
+			{
+				challenge.BtnRandomMatch();
+			}
+		}));
+		random.gameObject.SetActive(false);
 		View.Wire(challenge);
 
 		// Its Start sets the static instance that MultiplayerGameStart's Start reads, so it comes first.

@@ -11,7 +11,15 @@ public static partial class Views
 		GameOver over = View.Node<GameOver>("GameOver", ui);
 		over.gameObject.AddComponent<AudioSource>();
 		View.Button("BtnFBShare", over.transform, over, "BtnFacebookPos");
-		foreach (string method in new string[] { "BtnPlayOnline", "BtnBackToMenu", "BtnAchievements", "BtnShop", "BtnStore" })
+		// Like the menu's play buttons, it starts a search only while a match credit is left.
+		View.Button("BtnPlayOnline", over.transform, null, null).onClick.Add(new EventDelegate(delegate
+		{
+			if (over.IsMatchCreditsAvailable())
+			{
+				over.BtnPlayOnline();
+			}
+		}));
+		foreach (string method in new string[] { "BtnBackToMenu", "BtnAchievements", "BtnShop", "BtnStore" })
 		{
 			View.Button(method, over.transform, over, method);
 		}
