@@ -56,6 +56,12 @@ static class Play
 	{
 		foreach (Type type in typeof(GamePlay).Assembly.GetTypes().Concat(typeof(ScriptMessage).Assembly.GetTypes().Where(t => t.Namespace == "GameSparks.Api.Messages")))
 		{
+			// A generated message class registers for its messages when first used; one not yet used
+			// is left alone, so its messages still reach the plain ScriptMessage listener.
+			if (type.IsSubclassOf(typeof(ScriptMessage)) && !GSMessage.handlers.ContainsKey("." + type.Name))
+			{
+				continue;
+			}
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 			{
 				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly)
