@@ -1,8 +1,9 @@
 // Stand-in for the GameSparks backend, in process. Each request is answered on a later frame (at
-// Engine.FrameStarted, never inside Send) from a reply table keyed by the request's Key: the event
-// key of a LogEventRequest, the short code of a LeaderboardDataRequest, else the class name
-// ("ListChallengeRequest.<STATE>" before "ListChallengeRequest"). A reply is the answer's whole JSON
-// body; the defaults come from GameSparks/server.json beside Stubs.dll. It keeps what
+// Engine.FrameStarted of the second frame after Send, so that objects made with the request have
+// started, as over a network; never inside Send) from a reply table keyed by the request's Key: the
+// event key of a LogEventRequest, the short code of a LeaderboardDataRequest, else the class name
+// ("ListChallengeRequest.<STATE>" before "ListChallengeRequest"). A reply is the answer's whole
+// JSON body; the defaults come from GameSparks/server.json beside Stubs.dll. It keeps what
 // EVT_UPDATE_PLAYER_INFO writes (per player and PATH) and answers QUERY_PLAYER_INFO from it, serves
 // GameSparks/questions_<language>.xml for EVT_IMPORT_QUESTIONS_XML, authenticates on
 // DeviceAuthenticationRequest and pushes messages. It does not rebuild the game's cloud code.
@@ -29,6 +30,7 @@ namespace GameSparks.Core
 		static readonly Dictionary<string, string> replies = new Dictionary<string, string>();
 		static readonly Dictionary<string, Dictionary<string, object>> store = new Dictionary<string, Dictionary<string, object>>();
 		static List<Action> queue = new List<Action>();
+		static List<Action> due = new List<Action>();
 		static string playerId;
 		static bool knownPlayer;
 
@@ -47,7 +49,7 @@ namespace GameSparks.Core
 			replies[key] = json;
 		}
 
-		/// <summary>Delivers a message ({"@class": ..., ...}) to the client on the next frame.</summary>
+		/// <summary>Delivers a message ({"@class": ..., ...}) to the client on a later frame.</summary>
 		public static void Push(string json)
 		{
 			queue.Add(() => GSMessage.Dispatch(new GSData(Parse(json))));
@@ -67,6 +69,7 @@ namespace GameSparks.Core
 			replies.Clear();
 			store.Clear();
 			queue.Clear();
+			due.Clear();
 			knownPlayer = false;
 			playerId = Parse(defaults["DeviceAuthenticationRequest"])["userId"] as string;
 			Available = true;
@@ -83,9 +86,10 @@ namespace GameSparks.Core
 
 		static void AnswerDue()
 		{
-			List<Action> due = queue;
+			List<Action> now = due;
+			due = queue;
 			queue = new List<Action>();
-			foreach (Action action in due)
+			foreach (Action action in now)
 			{
 				try { action(); }
 				catch (Exception e) { Debug.LogException(e); }
