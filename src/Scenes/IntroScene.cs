@@ -27,6 +27,13 @@ public static partial class Views
 		menu.BtnPlayWithOthers = playButton("BtnPlayWithOthers", menu, menu.BtnPlayOnline);
 		menu.BtnLoginFacebook = View.Button("BtnLoginFacebook", menu.transform, menu, "BtnGameSparksLoginWithFacebook");
 		menu.EditProfileButton = View.Button("EditProfileButton", menu.transform, menu, "BtnEditProfile");
+		// The Facebook picture shows while logged in, when the login button is hidden; clicking it logs out.
+		menu.ProfilePicture = View.Node<UITexture>("ProfilePicture", menu.transform);
+		menu.ProfilePicture.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(menu, "BtnGameSparksLoginWithFacebook"));
+		menu.ProfilePicture.gameObject.SetActive(false);
+		menu.InvitationsContainer = View.Node("InvitationsContainer", menu.transform).transform;
+		menu.NmbrInvitaionsLabel = View.Label("NmbrInvitaionsLabel", menu.InvitationsContainer, "");
+		menu.InvitationsContainer.gameObject.SetActive(false);
 		menu.LanguageButton = View.Button("LanguageButton", menu.transform, menu, "BtnSelectLanguage");
 		menu.ToggleFx = View.Button("ToggleFx", menu.transform, menu, "BtnToggleFx");
 		UIButton music = View.Button("ToggleMusic", menu.transform, menu, "BtnToggleMusic");
@@ -44,7 +51,7 @@ public static partial class Views
 		{
 			View.Button("Btn" + scene, menu.transform, null, null);
 		}
-		View.Wire(menu, "InvitationsContainer", "MatchCreditsInfinity", "ProfilePicture", "RankSprite");
+		View.Wire(menu, "MatchCreditsInfinity", "RankSprite");
 	}
 
 	/// <summary>A play button that starts its match only while a match credit is left.</summary>
