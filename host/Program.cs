@@ -39,6 +39,7 @@ static class Program
 				Console.WriteLine("! " + e.Message);
 			}
 			PrintLog();
+			if (Application.QuitRequested) break;
 		}
 		PlayerPrefs.Save();
 	}
@@ -112,10 +113,12 @@ static class Program
 		{
 			UILabel label = go.GetComponent<UILabel>();
 			UISprite sprite = go.GetComponent<UISprite>();
+			UITexture texture = go.GetComponent<UITexture>();
 			if (label != null && label.enabled && label.text.Length > 0) Console.WriteLine(Engine.PathOf(go) + ": " + label.text);
 			UIInput input = go.GetComponent<UIInput>();
 			if (input != null) Console.WriteLine(Engine.PathOf(go) + ": <" + input.value + ">");
 			if (sprite != null && sprite.enabled && sprite.spriteName.Length > 0) Console.WriteLine(Engine.PathOf(go) + " [" + sprite.spriteName + "]");
+			if (texture != null && texture.enabled) Console.WriteLine(Engine.PathOf(go) + " (picture)");
 		}
 		Console.WriteLine("---");
 	}
