@@ -99,7 +99,8 @@ public sealed class QuestionManager
 
 	/// <summary>
 	/// Fetches the current language's question set from the backend, stores it like the local one,
-	/// and raises OnCloudCategoriesReset with its category names.
+	/// and raises OnCloudCategoriesReset with its category names. Callers subscribe just before
+	/// asking and never unsubscribe, so the handlers are for this answer only.
 	/// </summary>
 	public void ResetCloudCategories()
 	{
@@ -110,6 +111,8 @@ public sealed class QuestionManager
 	void settingsManager_OnImportQuestions(bool status)
 	{
 		SettingsManager.Instance.OnImportQuestions -= settingsManager_OnImportQuestions;
+		CloudCategoriesResetHandler handlers = OnCloudCategoriesReset;
+		OnCloudCategoriesReset = null;
 		if (!status)
 		{
 			Debug.Log("Cloud categories could not be loaded");
@@ -120,9 +123,9 @@ public sealed class QuestionManager
 		m_cloudCategories = new List<string>(m_categories);
 		m_isCloudCategoriesInitialized = true;
 
-		if (OnCloudCategoriesReset != null)
+		if (handlers != null)
 		{
-			OnCloudCategoriesReset();
+			handlers();
 		}
 	}
 
