@@ -383,8 +383,7 @@ public class GameSparksMatchManager : MonoBehaviour {
         }else{           
            
             // No local categories exist, so questions are imported first. The handler is added
-            // after the import call, so it is missed if the import finishes synchronously. Each
-            // import also adds one more handler.
+            // after the import call, so it is missed if the import finishes synchronously.
             SettingsManager.Instance.importQuestions();
             SettingsManager.Instance.OnImportQuestions += HandleOnImportQuestions_Bot;
         }
@@ -400,6 +399,7 @@ public class GameSparksMatchManager : MonoBehaviour {
     /// The status argument is ignored; the categories are checked again in the second call.
     /// </summary>
     void HandleOnImportQuestions_Bot(bool status){
+        SettingsManager.Instance.OnImportQuestions -= HandleOnImportQuestions_Bot;
         QuestionManager.Instance.ResetLocalCategories();
         startGameOnlineBot(true);   
     }

@@ -433,11 +433,13 @@ public class MainMenuV2 : MonoBehaviour {
 		startOfflineGame();
 	}
 	private void HandleOnImportQuestions_Offline(bool status){
+		SettingsManager.Instance.OnImportQuestions -= new SettingsManager.ImportQuestionsHandler(HandleOnImportQuestions_Offline);
 		QuestionManager.Instance.ResetLocalCategories();
 		PlayerPrefs.SetInt(PrefKeys.GAME_MODE, (int) GameMode.OfflineMultiPlayer);
 		startOfflineGame();
 	}
 	private void HandleOnImportQuestions_Computer(bool status){
+		SettingsManager.Instance.OnImportQuestions -= new SettingsManager.ImportQuestionsHandler(HandleOnImportQuestions_Computer);
 		QuestionManager.Instance.ResetLocalCategories();
 		PlayerPrefs.SetInt(PrefKeys.GAME_MODE, (int) GameMode.OfflineComputer);
 		startOfflineGame();
