@@ -201,8 +201,8 @@ public class Intro : MonoBehaviour {
 		string displayName = PlayerPrefs.GetString(PrefKeys.PLAYER1_DISPLAY_NAME);
 		
 		if(displayName == string.Empty){
-			string name = MainMenuV2.GenerateRandomName(true);
-			PlayerPrefs.SetString(PrefKeys.PLAYER1_DISPLAY_NAME, name);
+			displayName = MainMenuV2.GenerateRandomName(true);
+			PlayerPrefs.SetString(PrefKeys.PLAYER1_DISPLAY_NAME, displayName);
 		}
 		
 		string avatarName = PlayerPrefs.GetString(PrefKeys.PLAYER1_AVATAR_NAME);

@@ -47,6 +47,7 @@ public class BackendTests
 		Assert.Equal("MainMenuRound", Engine.ActiveScene);
 		Assert.Equal("20", Play.Text("MainMenu/GemsLabel"));
 		Assert.Equal(20, GSServer.Stored(Me, "CURRENCIES").GetLong("gems"));
+		Assert.Equal(Play.Text("MainMenu/DisplayNameLabel"), GSServer.Stored(Me, "META").GetString("displayName"));
 
 		// The same device signs in again: a returning player gets nothing more.
 		Engine.LoadScene("Intro");
