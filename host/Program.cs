@@ -13,10 +13,12 @@ static class Program
 {
 	static int printed;
 
-	static void Main()
+	static void Main(string[] args)
 	{
 		Console.OutputEncoding = System.Text.Encoding.UTF8;
 		Engine.Reset();
+		// "offline": the device starts without a network, so the backend is never reachable.
+		GSServer.Available = Array.IndexOf(args, "offline") < 0;
 		Debug.Echo = false;
 		PlayerPrefs.FilePath = Path.Combine(AppContext.BaseDirectory, "prefs.json");
 		Views.Register();
