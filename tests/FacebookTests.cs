@@ -63,6 +63,7 @@ public class FacebookTests
 		LogIn();
 		Assert.Equal(Token, Play.Last("FacebookConnectRequest").GetString("accessToken"));
 		Assert.Equal(Localization.Get("Menu_Facebook_Login_Success"), Play.Text("MessageBox/MessageLabel"));
+		Assert.Single(Object.FindObjectsOfType<MessageBox>());
 		Assert.True(MainMenuV2.IsFacebookLogin);
 		Assert.Equal("Alex", Play.Text("MainMenu/DisplayNameLabel"));
 		Assert.Equal("Alex", PlayerPrefs.GetString(PrefKeys.SIGNED_IN_USERNAME));

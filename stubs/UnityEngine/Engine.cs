@@ -37,6 +37,8 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// The last run quits: its objects get OnDisable and OnDestroy, as on quitting the app.
+			foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
 			foreach (GameObject go in objects.ToArray()) MarkDestroyed(go);
 			objects.Clear();
 			behaviours.Clear();
