@@ -17,7 +17,7 @@ static class Play
 		Debug.Echo = false;
 	}
 
-	static readonly string prefsFile = Path.Combine(Path.GetTempPath(), "wheel-test-prefs.json");
+	static readonly string prefsFile = Path.Combine(Path.GetTempPath(), "wheel-test-prefs-" + System.Environment.ProcessId + ".json");
 
 	/// <summary>A fresh engine, server and prefs (kept from the last run on a restart), and the
 	/// game's static state as a new process has it.</summary>
