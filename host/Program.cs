@@ -13,10 +13,12 @@ static class Program
 {
 	static int printed;
 
-	static void Main()
+	static void Main(string[] args)
 	{
 		Console.OutputEncoding = System.Text.Encoding.UTF8;
 		Engine.Reset();
+		// "offline": the device starts without a network, so the backend is never reachable.
+		GSServer.Available = Array.IndexOf(args, "offline") < 0;
 		Debug.Echo = false;
 		PlayerPrefs.FilePath = Path.Combine(AppContext.BaseDirectory, "prefs.json");
 		Views.Register();
@@ -39,6 +41,7 @@ static class Program
 				Console.WriteLine("! " + e.Message);
 			}
 			PrintLog();
+			if (Application.QuitRequested) break;
 		}
 		PlayerPrefs.Save();
 	}
@@ -116,12 +119,14 @@ static class Program
 		{
 			UILabel label = go.GetComponent<UILabel>();
 			UISprite sprite = go.GetComponent<UISprite>();
+			UITexture texture = go.GetComponent<UITexture>();
 			if (label != null && label.enabled && label.text.Length > 0) Console.WriteLine(Engine.PathOf(go) + ": " + label.text);
 			UIInput input = go.GetComponent<UIInput>();
 			if (input != null) Console.WriteLine(Engine.PathOf(go) + ": <" + input.value + ">");
 			UIPopupList popup = go.GetComponent<UIPopupList>();
 			if (popup != null) Console.WriteLine(Engine.PathOf(go) + ": {" + string.Join(" | ", popup.items) + "} " + popup.value);
 			if (sprite != null && sprite.enabled && sprite.spriteName.Length > 0) Console.WriteLine(Engine.PathOf(go) + " [" + sprite.spriteName + "]");
+			if (texture != null && texture.enabled) Console.WriteLine(Engine.PathOf(go) + " (picture)");
 		}
 		Console.WriteLine("---");
 	}
