@@ -144,10 +144,10 @@ public class BackendTests
 		Assert.Equal(new[] { "12400", "6150", "1800", "950" }, rows.Select(r => r.ScoreLabel.text));
 		Assert.Equal(new[] { "1", "2", "3", "4" }, rows.Select(r => r.RankLabel.text));
 		Assert.Equal(new[] { "rank_7", "rank_5", "rank_2", "rank_1" }, rows.Select(r => r.RankSprite.spriteName));
-		Assert.Equal("avatar_7", rows[0].AvatarSprite.spriteName);
+		Assert.Equal("7", rows[0].AvatarSprite.spriteName);
 		Assert.True(Has(rows[1], "ProfilePicture"));
 		Assert.False(Has(rows[1], "AvatarSprite"));
-		Assert.Equal("avatar_3", rows[2].AvatarSprite.spriteName);
+		Assert.Equal("3", rows[2].AvatarSprite.spriteName);
 		Assert.False(Has(rows[2], "ProfilePicture"));
 
 		GSServer.SetReply("QUERY_PLAYER_INFO", "{\"scriptData\":{\"data\":[{\"SHOPING_ITEMS\":{\"items\":[3,5]},\"CURRENCIES\":{\"coins\":900,\"gems\":4}}]}}");
@@ -167,7 +167,7 @@ public class BackendTests
 			+ "{\"userId\":\"a\",\"userName\":\"FIRST\",\"rank\":1,\"xp_EN\":900,\"externalIds\":{}},"
 			+ "{\"userId\":\"b\",\"userName\":\"SECOND\",\"rank\":2,\"externalIds\":{}},"
 			+ "{\"userId\":\"c\",\"userName\":\"THIRD\",\"rank\":3,\"xp_EN\":100,\"externalIds\":{}}],"
-			+ "\"scriptData\":{\"avatarInfos\":[{\"avatarName\":\"avatar_1\"},{\"avatarName\":\"avatar_2\"},{\"avatarName\":\"avatar_3\"}]}}");
+			+ "\"scriptData\":{\"avatarInfos\":[{\"avatarName\":\"1\"},{\"avatarName\":\"2\"},{\"avatarName\":\"3\"}]}}");
 		Play.Load("Leaderboard");
 		Engine.Run(0.2f);
 		List<LeaderboardEntry> rows = Rows();

@@ -34,7 +34,7 @@ public class ChallengeTests
 
 	static void ReceivedFromDeniz()
 	{
-		SetList("RECEIVED", Challenge("ch1", Deniz, "DENIZ-2290", ""), Avatar("Deniz", "avatar_5"));
+		SetList("RECEIVED", Challenge("ch1", Deniz, "DENIZ-2290", ""), Avatar("Deniz", "5"));
 	}
 
 	static void SetFriends(string friends)
@@ -116,14 +116,14 @@ public class ChallengeTests
 		Play.Click("MainMenu/BtnLoginFacebook");
 		Engine.Run(0.5f);
 		Assert.True(MainMenuV2.IsFacebookLogin);
-		SetFriends("{\"id\":\"" + Deniz + "\",\"online\":true,\"displayName\":\"Deniz\",\"avatarName\":\"avatar_5\"}");
+		SetFriends("{\"id\":\"" + Deniz + "\",\"online\":true,\"displayName\":\"Deniz\",\"avatarName\":\"5\"}");
 		GSServer.SetReply("ListGameFriendsRequest", "{\"friends\":[{\"id\":\"58d1c0a5e4b0c7d1a2f30012\",\"displayName\":\"Sam Carter\",\"online\":false,\"externalIds\":{\"FB\":\"10150000000000012\"}}]}");
 		Play.Click("MainMenu/BtnPlayWithFacebookFriends");
 		Engine.Run(0.5f);
 		Assert.Equal("FacebookChallange", Engine.ActiveScene);
 		FriendEntry[] rows = Rows("FriendsGrid");
 		Assert.Equal(new[] { "Deniz", "Sam" }, rows.Select(r => r.DisplayNameLabel.text));
-		Assert.Equal("avatar_5", rows[0].AvatarSprite.spriteName);
+		Assert.Equal("5", rows[0].AvatarSprite.spriteName);
 		Assert.Equal(Color.green, rows[0].StatusTexture.color);
 		Assert.True(rows[1].ProfilePicture.gameObject.activeSelf);
 		Assert.False(rows[1].AvatarSprite.gameObject.activeSelf);
@@ -138,12 +138,12 @@ public class ChallengeTests
 		Start();
 		GSServer.SetReply("EVT_GET_RECENT_PLAYERS", "{\"scriptData\":{\"recent_players\":["
 			+ "{\"player\":{\"_id\":{\"$oid\":\"" + Me + "\"},\"displayName\":\"ME\",\"online\":true,\"externalIds\":{}}},"
-			+ "{\"player\":{\"_id\":{\"$oid\":\"" + Deniz + "\"},\"displayName\":\"DENIZ-2290\",\"online\":true,\"externalIds\":{}},\"wheelOnlinePlayer\":{\"META\":{\"displayName\":\"Deniz\",\"avatarName\":\"avatar_5\"}}}]}}");
+			+ "{\"player\":{\"_id\":{\"$oid\":\"" + Deniz + "\"},\"displayName\":\"DENIZ-2290\",\"online\":true,\"externalIds\":{}},\"wheelOnlinePlayer\":{\"META\":{\"displayName\":\"Deniz\",\"avatarName\":\"5\"}}}]}}");
 		Play.Click("MainMenu/BtnPlayWithOthers");
 		Engine.Run(0.5f);
 		FriendEntry deniz = Rows("FriendsGrid").Single();
 		Assert.Equal("Deniz", deniz.DisplayNameLabel.text);
-		Assert.Equal("avatar_5", deniz.AvatarSprite.spriteName);
+		Assert.Equal("5", deniz.AvatarSprite.spriteName);
 		Assert.Equal(new[] { "BtnInvite" }, Shown(deniz));
 		Assert.True(Play.Shown("FacebookChallenge/RandomPlayerButton"));
 	}
@@ -152,9 +152,9 @@ public class ChallengeTests
 	public void ChallengingAFriendSendsTheChallengeAndRefreshesIssued()
 	{
 		Start();
-		SetFriends("{\"id\":\"" + Deniz + "\",\"online\":true,\"displayName\":\"Deniz\",\"avatarName\":\"avatar_5\"}");
+		SetFriends("{\"id\":\"" + Deniz + "\",\"online\":true,\"displayName\":\"Deniz\",\"avatarName\":\"5\"}");
 		Open(MainMenuV2.MultiplayerListMode.Friends);
-		SetList("ISSUED", Challenge("ch9", Me, "Alex Morgan", ""), Avatar("Deniz", "avatar_5"));
+		SetList("ISSUED", Challenge("ch9", Me, "Alex Morgan", ""), Avatar("Deniz", "5"));
 		int lists = Count("ListChallengeRequest");
 		DateTime now = DateTime.Now;
 		Press(Row("FriendsGrid", "Deniz"), "BtnInvite");
@@ -174,7 +174,7 @@ public class ChallengeTests
 	{
 		Start();
 		ReceivedFromDeniz();
-		SetList("ISSUED", Challenge("ch2", Me, "Alex Morgan", ""), Avatar("Sam", "avatar_2"));
+		SetList("ISSUED", Challenge("ch2", Me, "Alex Morgan", ""), Avatar("Sam", "2"));
 		Open(MainMenuV2.MultiplayerListMode.ReceivedMatches);
 		Assert.Equal(new[] { "BtnAccept", "BtnCancel" }, Shown(Row("ReceivedChallengesGrid", "Deniz")));
 		Assert.Equal(new[] { "BtnCancel" }, Shown(Row("IssuedChallengesGrid", "Sam")));
@@ -258,7 +258,7 @@ public class ChallengeTests
 		Push("{\"@class\":\".ChallengeStartedMessage\",\"challenge\":{\"challengeId\":\"ch1\","
 			+ "\"challenger\":{\"id\":\"" + Deniz + "\",\"name\":\"DENIZ-2290\",\"externalIds\":{}},"
 			+ "\"challenged\":[{\"id\":\"" + Me + "\",\"name\":\"Alex Morgan\",\"externalIds\":{\"FB\":\"10150000000000001\"}}],"
-			+ "\"scriptData\":{\"selectedCategoryName\":\"Animals\",\"nmbrOfQuestions\":1,\"question\":\"LION\",\"challengerDisplayName\":\"Deniz\",\"challengerAvatarName\":\"avatar_5\",\"challengedDisplayName\":\"Alex\",\"challengedAvatarName\":\"avatar_3\"}}}");
+			+ "\"scriptData\":{\"selectedCategoryName\":\"Animals\",\"nmbrOfQuestions\":1,\"question\":\"LION\",\"challengerDisplayName\":\"Deniz\",\"challengerAvatarName\":\"5\",\"challengedDisplayName\":\"Alex\",\"challengedAvatarName\":\"3\"}}}");
 		Assert.Equal("Starting the game with Deniz...", Box());
 		Assert.Equal(GameMode.FacebookFriends, (GameMode)PlayerPrefs.GetInt(PrefKeys.GAME_MODE));
 		Assert.Equal("LION", PlayerPrefs.GetString(PrefKeys.CHALLANGE_BEGIN_QUESTION));
@@ -267,7 +267,7 @@ public class ChallengeTests
 		Assert.Equal("ch1", PlayerPrefs.GetString(PrefKeys.CHALLANGE_INSTANCE_ID));
 		Assert.Equal(Deniz, PlayerPrefs.GetString(PrefKeys.MATCHED_PLAYER_ID));
 		Assert.Equal("Deniz", PlayerPrefs.GetString(PrefKeys.CHALLANGER_DISPLAY_NAME));
-		Assert.Equal("avatar_5", PlayerPrefs.GetString(PrefKeys.CHALLANGER_AVATAR_NAME));
+		Assert.Equal("5", PlayerPrefs.GetString(PrefKeys.CHALLANGER_AVATAR_NAME));
 		Assert.Equal(Me, PlayerPrefs.GetString(PrefKeys.CHALLANGED_USER_ID));
 		Assert.Equal("Alex Morgan", PlayerPrefs.GetString(PrefKeys.CHALLANGED_DISPLAY_NAME));
 		Assert.Equal("10150000000000001", PlayerPrefs.GetString(PrefKeys.CHALLANGED_FACEBOOK_ID));
@@ -352,13 +352,13 @@ public class ChallengeTests
 	{
 		Start();
 		SetList("RECEIVED", Challenge("ch1", "58d1c0a5e4b0c7d1a2f30012", "Sam Carter", "\"FB\":\"10150000000000012\"") + "," + Challenge("ch2", Deniz, "DENIZ-2290", ""),
-			Avatar(null, null) + "," + Avatar("Deniz", "avatar_5"));
+			Avatar(null, null) + "," + Avatar("Deniz", "5"));
 		Open(MainMenuV2.MultiplayerListMode.ReceivedMatches);
 		FriendEntry[] rows = Rows("ReceivedChallengesGrid");
 		Assert.Equal(new[] { "Sam", "Deniz" }, rows.Select(r => r.DisplayNameLabel.text));
 		Assert.True(rows[0].ProfilePicture.gameObject.activeSelf);
 		Assert.Equal(Color.gray, rows[0].StatusTexture.color);
-		Assert.Equal("avatar_5", rows[1].AvatarSprite.spriteName);
+		Assert.Equal("5", rows[1].AvatarSprite.spriteName);
 		Assert.Equal(Color.green, rows[1].StatusTexture.color);
 	}
 

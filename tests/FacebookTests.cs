@@ -10,12 +10,12 @@ public class FacebookTests
 {
 	const string Token = "test-token";
 
-	/// <summary>Starts the game and closes the first run's help and profile editor with avatar_4 chosen.</summary>
+	/// <summary>Starts the game and closes the first run's help and profile editor with 4 chosen.</summary>
 	static void Menu()
 	{
 		Play.Start();
 		Play.Click("Help/BtnClose");
-		Play.Click("ProfileEditor/avatar_4");
+		Play.Click("ProfileEditor/4");
 		Play.Click("ProfileEditor/BtnClose");
 	}
 
@@ -49,7 +49,7 @@ public class FacebookTests
 		Assert.Equal(Localization.Get("Menu_Facebook_LoginError"), Play.Text("MessageBox/MessageLabel"));
 		Assert.False(MainMenuV2.IsFacebookLogin);
 		Assert.Equal(name, Play.Text("MainMenu/DisplayNameLabel"));
-		Assert.Equal("avatar_4", Play.Sprite("MainMenu/AvatarSprite"));
+		Assert.Equal("4", Play.Sprite("MainMenu/AvatarSprite"));
 		Assert.True(Play.Shown("MainMenu/BtnLoginFacebook"));
 		Assert.True(Play.Shown("MainMenu/EditProfileButton"));
 		Assert.False(Play.Shown("MainMenu/ProfilePicture"));
@@ -112,7 +112,7 @@ public class FacebookTests
 		Assert.False(FB.IsLoggedIn);
 		Assert.False(MainMenuV2.IsFacebookLogin);
 		Assert.Equal(name, Play.Text("MainMenu/DisplayNameLabel"));
-		Assert.Equal("avatar_4", Play.Sprite("MainMenu/AvatarSprite"));
+		Assert.Equal("4", Play.Sprite("MainMenu/AvatarSprite"));
 		Assert.True(Play.Shown("MainMenu/EditProfileButton"));
 		Assert.False(Play.Shown("MainMenu/RankSprite"));
 		Assert.False(Play.Shown("MainMenu/ProfilePicture"));
@@ -133,7 +133,7 @@ public class FacebookTests
 		Assert.False(Has(sam, "AvatarSprite"));
 
 		GSServer.SetReply("FindMatchRequest", "{\"matchId\":\"m1\",\"playerId\":\"58d1c0a5e4b0c7d1a2f30001\",\"opponents\":[{\"id\":\"58d1c0a5e4b0c7d1a2f30000\","
-			+ "\"externalIds\":{\"FB\":\"10150000000000099\"},\"scriptData\":{\"useAvatarAndName\":false,\"avatarSprite\":\"avatar_2\",\"displayName\":\"Jamie\",\"language\":\"EN\"}}],"
+			+ "\"externalIds\":{\"FB\":\"10150000000000099\"},\"scriptData\":{\"useAvatarAndName\":false,\"avatarSprite\":\"2\",\"displayName\":\"Jamie\",\"language\":\"EN\"}}],"
 			+ "\"scriptData\":{\"selectedCategoryName\":\"CITIES\",\"nmbrOfQuestions\":1,\"question\":\"LONDON\"}}");
 		Play.Click("FacebookChallenge/RandomPlayerButton");
 		GSData sent = Play.Last("FindMatchRequest").GetGSData("scriptData");

@@ -174,11 +174,11 @@ public class GamePlayTests
 		TouchScreenKeyboard.Opened.done = true;
 		Engine.Run(3f);
 		Assert.Equal(left, Play.Text("GamePlay/CountdownLabel"));
-		Play.Click("ProfileEditor/avatar_2");
+		Play.Click("ProfileEditor/2");
 		Play.Click("ProfileEditor/BtnClose");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal("Ayla", Play.Text("Player2/NameLabel"));
-		Assert.Equal("avatar_2", Play.Sprite("Player2/AvatarSprite"));
+		Assert.Equal("2", Play.Sprite("Player2/AvatarSprite"));
 		Assert.Equal("Ayla", PlayerPrefs.GetString(PrefKeys.PLAYER2_DISPLAY_NAME));
 		StopOn("400");
 		Key("R");

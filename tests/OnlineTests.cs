@@ -29,7 +29,7 @@ public class OnlineTests
 	static void ReplyFound(string opponent)
 	{
 		GSServer.SetReply("FindMatchRequest", "{\"matchId\":\"m1\",\"playerId\":\"" + Me + "\",\"opponents\":[{\"id\":\"" + opponent
-			+ "\",\"externalIds\":{},\"scriptData\":{\"useAvatarAndName\":true,\"avatarSprite\":\"avatar_5\",\"displayName\":\"DENIZ\"}}],"
+			+ "\",\"externalIds\":{},\"scriptData\":{\"useAvatarAndName\":true,\"avatarSprite\":\"5\",\"displayName\":\"DENIZ\"}}],"
 			+ "\"scriptData\":{\"selectedCategoryName\":\"CITIES\",\"nmbrOfQuestions\":1,\"question\":\"PARIS\"}}");
 	}
 
@@ -125,7 +125,7 @@ public class OnlineTests
 		Assert.Equal((int)ChallengePlayerMode.Challenger, PlayerPrefs.GetInt(PrefKeys.CHALLENGE_PLAYER_MODE));
 		Assert.Equal(Higher, PlayerPrefs.GetString(PrefKeys.CHALLANGED_USER_ID));
 		Assert.Equal("DENIZ", PlayerPrefs.GetString(PrefKeys.CHALLANGED_DISPLAY_NAME));
-		Assert.Equal("avatar_5", PlayerPrefs.GetString(PrefKeys.CHALLANGED_AVATAR_NAME));
+		Assert.Equal("5", PlayerPrefs.GetString(PrefKeys.CHALLANGED_AVATAR_NAME));
 		Assert.Equal(Me, PlayerPrefs.GetString(PrefKeys.CHALLANGER_USER_ID));
 		Assert.Equal(myName, PlayerPrefs.GetString(PrefKeys.CHALLANGER_DISPLAY_NAME));
 		Engine.Run(1.8f);
@@ -136,7 +136,7 @@ public class OnlineTests
 		Assert.Equal("CITIES", Play.Text("GamePlay/CategoryNameLabel"));
 		Assert.Equal("_ _ _ _ _", Play.Text("QuestionPanel/AnswerLabel"));
 		Assert.Equal("DENIZ", Play.Text("Player1/NameLabel"));
-		Assert.Equal("avatar_5", Play.Sprite("Player1/AvatarSprite"));
+		Assert.Equal("5", Play.Sprite("Player1/AvatarSprite"));
 		Assert.Equal(myName, Play.Text("Player2/NameLabel"));
 		Assert.Equal(Higher, Play.Last("EVT_ALIVE").GetString("otherPlayerId"));
 	}
@@ -435,10 +435,10 @@ public class OnlineTests
 		Assert.Equal(me, PlayerPrefs.GetString(PrefKeys.CHALLANGED_DISPLAY_NAME));
 		Assert.Equal(Lower, PlayerPrefs.GetString(PrefKeys.CHALLANGER_USER_ID));
 		Assert.Equal("DENIZ", PlayerPrefs.GetString(PrefKeys.CHALLANGER_DISPLAY_NAME));
-		Assert.Equal("avatar_5", PlayerPrefs.GetString(PrefKeys.CHALLANGER_AVATAR_NAME));
+		Assert.Equal("5", PlayerPrefs.GetString(PrefKeys.CHALLANGER_AVATAR_NAME));
 		Assert.Equal(me, Play.Text("Player1/NameLabel"));
 		Assert.Equal("DENIZ", Play.Text("Player2/NameLabel"));
-		Assert.Equal("avatar_5", Play.Sprite("Player2/AvatarSprite"));
+		Assert.Equal("5", Play.Sprite("Player2/AvatarSprite"));
 	}
 
 	[Fact]

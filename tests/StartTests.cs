@@ -42,20 +42,20 @@ public class StartTests
 		TouchScreenKeyboard.Opened.text = " Deniz ";
 		TouchScreenKeyboard.Opened.done = true;
 		Engine.Run(0.1f);
-		Play.Click("ProfileEditor/avatar_3");
+		Play.Click("ProfileEditor/3");
 		Play.Click("ProfileEditor/BtnClose");
 		Assert.False(Play.Shown("ProfileEditor"));
 		Assert.Equal("Deniz", Play.Text("MainMenu/DisplayNameLabel"));
-		Assert.Equal("avatar_3", Play.Sprite("MainMenu/AvatarSprite"));
+		Assert.Equal("3", Play.Sprite("MainMenu/AvatarSprite"));
 		Assert.Equal("Deniz", Play.Last("ChangeUserDetailsRequest").GetString("displayName"));
 		GSRequestData info = Play.Last("EVT_UPDATE_PLAYER_INFO");
 		Assert.Equal("META", info.GetString("PATH"));
-		Assert.Equal("avatar_3", info.GetGSData("VAL").GetString("avatarName"));
+		Assert.Equal("3", info.GetGSData("VAL").GetString("avatarName"));
 
 		Play.Start(true);
 		Assert.False(Play.Shown("Help"));
 		Assert.Equal("Deniz", Play.Text("MainMenu/DisplayNameLabel"));
-		Assert.Equal("avatar_3", Play.Sprite("MainMenu/AvatarSprite"));
+		Assert.Equal("3", Play.Sprite("MainMenu/AvatarSprite"));
 	}
 
 	[Fact]

@@ -31,9 +31,10 @@ public static partial class Views
 	static GameObject EditProfilePrefab()
 	{
 		ProfileEditor editor = View.Wire(View.Node<ProfileEditor>("ProfileEditor", null));
-		for (int i = 1; i <= 8; i++)
+		// The avatars are named 1 to 12, as the bot's are.
+		for (int i = 1; i <= 12; i++)
 		{
-			View.Button("avatar_" + i, editor.transform, editor, "BtnSelectAvatar");
+			View.Button(i.ToString(), editor.transform, editor, "BtnSelectAvatar");
 		}
 		View.Button("BtnClose", editor.transform, editor, "BtnClose");
 		return editor.gameObject;
