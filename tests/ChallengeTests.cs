@@ -42,21 +42,6 @@ public class ChallengeTests
 		GSServer.SetReply("EVT_LIST_WHEELONLINE_FRIENDS", "{\"scriptData\":{\"wheelOnlineFriends\":[" + friends + "]}}");
 	}
 
-	/// <summary>The game up to its menu, without the handlers that earlier tests' listeners and
-	/// screens left on the SDK's static message listeners.</summary>
-	static void Start()
-	{
-		ScriptMessage.Listener = null;
-		ChallengeStartedMessage.Listener = null;
-		ChallengeDeclinedMessage.Listener = null;
-		ChallengeWithdrawnMessage.Listener = null;
-		ScriptMessage_MSG_PUSH_CHALLANGE_INVITE_EN.Listener = null;
-		ScriptMessage_MSG_PUSH_CHALLANGE_INVITE_TR.Listener = null;
-		ScriptMessage_MSG_WAIT_FOR_AFTER_ACCEPT_CHALLENGE_EN.Listener = null;
-		ScriptMessage_MSG_WAIT_FOR_AFTER_ACCEPT_CHALLENGE_TR.Listener = null;
-		Play.Start();
-	}
-
 	static void Open(MainMenuV2.MultiplayerListMode mode)
 	{
 		PlayerPrefs.SetInt(PrefKeys.MULTIPLAYER_LIST_MODE, (int)mode);
@@ -111,7 +96,7 @@ public class ChallengeTests
 	[Fact]
 	public void FriendsButtonListsWheelOnlineThenFacebookFriends()
 	{
-		Start();
+		Play.Start();
 		FB.TestToken = "token";
 		Play.Click("MainMenu/BtnLoginFacebook");
 		Engine.Run(0.5f);
@@ -135,7 +120,7 @@ public class ChallengeTests
 	[Fact]
 	public void PlayOnlineListsRecentPlayersButYouWithRandomButton()
 	{
-		Start();
+		Play.Start();
 		GSServer.SetReply("EVT_GET_RECENT_PLAYERS", "{\"scriptData\":{\"recent_players\":["
 			+ "{\"player\":{\"_id\":{\"$oid\":\"" + Me + "\"},\"displayName\":\"ME\",\"online\":true,\"externalIds\":{}}},"
 			+ "{\"player\":{\"_id\":{\"$oid\":\"" + Deniz + "\"},\"displayName\":\"DENIZ-2290\",\"online\":true,\"externalIds\":{}},\"wheelOnlinePlayer\":{\"META\":{\"displayName\":\"Deniz\",\"avatarName\":\"5\"}}}]}}");
@@ -151,7 +136,7 @@ public class ChallengeTests
 	[Fact]
 	public void ChallengingAFriendSendsTheChallengeAndRefreshesIssued()
 	{
-		Start();
+		Play.Start();
 		SetFriends("{\"id\":\"" + Deniz + "\",\"online\":true,\"displayName\":\"Deniz\",\"avatarName\":\"5\"}");
 		Open(MainMenuV2.MultiplayerListMode.Friends);
 		SetList("ISSUED", Challenge("ch9", Me, "Alex Morgan", ""), Avatar("Deniz", "5"));
@@ -172,7 +157,7 @@ public class ChallengeTests
 	[Fact]
 	public void DeclineAndWithdrawShrinkTheRowThenReloadBothLists()
 	{
-		Start();
+		Play.Start();
 		ReceivedFromDeniz();
 		SetList("ISSUED", Challenge("ch2", Me, "Alex Morgan", ""), Avatar("Sam", "2"));
 		Open(MainMenuV2.MultiplayerListMode.ReceivedMatches);
@@ -199,7 +184,7 @@ public class ChallengeTests
 	[Fact]
 	public void AcceptingWaitsPingingUntilTheChallengerStartsThenAccepts()
 	{
-		Start();
+		Play.Start();
 		ReceivedFromDeniz();
 		Open(MainMenuV2.MultiplayerListMode.ReceivedMatches);
 		Press(Row("ReceivedChallengesGrid", "Deniz"), "BtnAccept");
@@ -227,7 +212,7 @@ public class ChallengeTests
 	[Fact]
 	public void ChallengerIsAskedOnceThenStartsFromTheChallengeScreen()
 	{
-		Start();
+		Play.Start();
 		string wait = "{\"messageText\":\"Alex accepted your challenge!\",\"challengedPlayerId\":\"" + Deniz + "\",\"challengerPlayerName\":\"Alex\"}";
 		PushScript("MSG_WAIT_FOR_AFTER_ACCEPT_CHALLENGE_EN", wait);
 		Assert.Equal("Alex accepted your challenge!", Play.Text("InvitationPopup/Container/MessageTextLabel"));
@@ -252,7 +237,7 @@ public class ChallengeTests
 	[Fact]
 	public void ChallengeStartedStoresBothPlayersAndOpensTheNetworkGame()
 	{
-		Start();
+		Play.Start();
 		Open(MainMenuV2.MultiplayerListMode.Friends);
 		PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenged);
 		Push("{\"@class\":\".ChallengeStartedMessage\",\"challenge\":{\"challengeId\":\"ch1\","
@@ -279,7 +264,7 @@ public class ChallengeTests
 	[Fact]
 	public void InvitationPopupOpensReceivedListAndNoticesReloadTheLists()
 	{
-		Start();
+		Play.Start();
 		ReceivedFromDeniz();
 		PushScript("MSG_PUSH_CHALLANGE_INVITE_TR", "{\"messageText\":\"Deniz seni davet ediyor!\"}");
 		Assert.Equal("Deniz seni davet ediyor!", Play.Text("InvitationPopup/Container/MessageTextLabel"));
@@ -306,7 +291,7 @@ public class ChallengeTests
 	[Fact]
 	public void RemovingAWheelOnlineFriendAsksThenRebuildsTheList()
 	{
-		Start();
+		Play.Start();
 		SetFriends("{\"id\":\"" + Deniz + "\",\"online\":false,\"displayName\":\"Deniz\",\"avatarName\":\"\"}");
 		Open(MainMenuV2.MultiplayerListMode.Friends);
 		FriendEntry deniz = Row("FriendsGrid", "Deniz");
@@ -325,7 +310,7 @@ public class ChallengeTests
 	[Fact]
 	public void PreMatchPanelShowsBothPlayersAndAcceptsWithTheChosenCategory()
 	{
-		Start();
+		Play.Start();
 		ReceivedFromDeniz();
 		Play.Click("MainMenu/BtnPlayWithFacebookFriends");
 		Engine.Run(0.2f);
@@ -350,7 +335,7 @@ public class ChallengeTests
 	[Fact]
 	public void AvatarInfosPairWithTheRowsByIndex()
 	{
-		Start();
+		Play.Start();
 		SetList("RECEIVED", Challenge("ch1", "58d1c0a5e4b0c7d1a2f30012", "Sam Carter", "\"FB\":\"10150000000000012\"") + "," + Challenge("ch2", Deniz, "DENIZ-2290", ""),
 			Avatar(null, null) + "," + Avatar("Deniz", "5"));
 		Open(MainMenuV2.MultiplayerListMode.ReceivedMatches);
@@ -365,7 +350,7 @@ public class ChallengeTests
 	[Fact]
 	public void PingsCountToTwentyAndStartAgainOnTheNextAccept()
 	{
-		Start();
+		Play.Start();
 		ReceivedFromDeniz();
 		Open(MainMenuV2.MultiplayerListMode.ReceivedMatches);
 		Press(Row("ReceivedChallengesGrid", "Deniz"), "BtnAccept");
@@ -396,7 +381,7 @@ public class ChallengeTests
 	[Fact]
 	public void SavedLoadModeAsksTheChallengerOnceAndDeclineSendsZero()
 	{
-		Start();
+		Play.Start();
 		PlayerPrefs.SetInt(PrefKeys.FACEBOOK_CHALLENGE_LOAD_MODE, (int)ManagerMode.AcceptedLoad);
 		PlayerPrefs.SetString(PrefKeys.FACEBOOK_CHALLENGE_ACCEPTED_CHALLENGED_ID, Deniz);
 		PlayerPrefs.SetString(PrefKeys.FACEBOOK_CHALLENGE_ACCEPTED_CHALLENGER_NAME, "Alex");
@@ -414,7 +399,7 @@ public class ChallengeTests
 	[Fact]
 	public void TurkishChallengesExpireInFourHours()
 	{
-		Start();
+		Play.Start();
 		PlayerPrefs.SetInt(PrefKeys.SETTINGS_LANGUAGE, (int)SettingsManager.LanguageType.TR);
 		SettingsManager.Instance.loadSettings();
 		Open(MainMenuV2.MultiplayerListMode.RecentUsers);

@@ -11,16 +11,12 @@ using Xunit;
 public class EconomyTests
 {
 	/// <summary>Starts at the menu past the first run's dialogs, with the economy's process-wide
-	/// state as a new process has it: the player's item list, the billing controller, the last
-	/// rank, and no listeners left by screens an earlier test's reset dropped without OnDestroy.</summary>
+	/// state as a new process has it: the player's item list, the billing controller, and the last
+	/// rank.</summary>
 	static void Begin(int credits = 5)
 	{
 		Play.Reset();
 		set(ShopManager.Instance, "m_shopingItemsList", new List<int>());
-		set(ShopManager.Instance, "OnPlayerShopItemsReceived", null);
-		set(ShopManager.Instance, "OnShopItemsUpdated", null);
-		set(AchievementManager.Instance, "OnAchievementAccomplished", null);
-		set(GameSparksLoginManager.Instance, "OnPlayerStatsReceived", null);
 		typeof(StoreManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(StoreManager).GetField("m_StoreExtensionProvider", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		AchievementManager.Instance.PlayerRank = 0;

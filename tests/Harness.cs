@@ -68,7 +68,7 @@ static class Play
 				{
 					field.SetValue(null, null);
 				}
-				else if (field.FieldType == type && !type.IsSubclassOf(typeof(Object)) && field.GetValue(null) != null)
+				else if (field.FieldType == type && field.GetValue(null) != null)
 				{
 					object instance = field.GetValue(null);
 					foreach (FieldInfo handler in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
