@@ -73,9 +73,6 @@ static class Program
 			case "wait":
 				Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
 				break;
-			case "load":
-				Engine.LoadScene(arg);
-				break;
 			case "reply":
 				string[] reply = arg.Split(new[] { ' ' }, 2);
 				GSServer.SetReply(reply[0], reply[1]);
@@ -96,11 +93,22 @@ static class Program
 		Engine.Run(0.1f);
 	}
 
-	/// <summary>The active object whose path is the given one or ends with it.</summary>
+	/// <summary>The active object whose path is the given one or ends with it; a path ending in #N
+	/// gives the Nth of those objects, in the order show prints them.</summary>
 	static GameObject Find(string path)
 	{
 		GameObject[] live = UnityEngine.Object.FindObjectsOfType<GameObject>();
-		GameObject go = live.FirstOrDefault(g => Engine.PathOf(g) == path) ?? live.LastOrDefault(g => ("/" + Engine.PathOf(g)).EndsWith("/" + path));
+		int hash = path.LastIndexOf('#');
+		GameObject go;
+		if (hash >= 0)
+		{
+			string end = "/" + path.Substring(0, hash);
+			go = live.Where(g => ("/" + Engine.PathOf(g)).EndsWith(end)).ElementAtOrDefault(int.Parse(path.Substring(hash + 1)) - 1);
+		}
+		else
+		{
+			go = live.FirstOrDefault(g => Engine.PathOf(g) == path) ?? live.LastOrDefault(g => ("/" + Engine.PathOf(g)).EndsWith("/" + path));
+		}
 		if (go == null) throw new ArgumentException("no active object " + path);
 		return go;
 	}

@@ -105,4 +105,17 @@ public class StartTests
 		Play.Click("MessageBox/PositiveButton");
 		Assert.StartsWith("https://play.google.com/store/apps/details", Application.OpenedURL);
 	}
+
+	[Fact]
+	public void MenuButtonsOpenTheirScenesAndAchievementsLeadsBack()
+	{
+		Play.Start();
+		foreach (string scene in new string[] { "Leaderboard", "Shop", "Store", "Achievements" })
+		{
+			Play.Click("MainMenu/Btn" + scene);
+			Assert.Equal(scene, Engine.ActiveScene);
+			Play.Click("BtnBackToMenu");
+			Assert.Equal("MainMenuRound", Engine.ActiveScene);
+		}
+	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The first scene: the loading screen, the backend's connection, and the objects that stay alive
@@ -49,7 +50,7 @@ public static partial class Views
 		}
 		foreach (string scene in new string[] { "Leaderboard", "Shop", "Store", "Achievements" })
 		{
-			View.Button("Btn" + scene, menu.transform, null, null);
+			View.Button("Btn" + scene, menu.transform, null, null).onClick.Add(new EventDelegate(delegate { SceneManager.LoadScene(scene); }));
 		}
 		View.Wire(menu, "MatchCreditsInfinity", "RankSprite");
 	}

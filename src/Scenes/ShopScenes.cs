@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The item shop, the in-app store, the achievements screen and their prefabs: a player's item
@@ -44,7 +45,7 @@ public static partial class Views
 			int value = PlayerPrefs.GetInt(counters[i, 0]);
 			View.Label(counters[i, 1], list, title.Contains("{0}") ? string.Format(title, value) : title + ": " + value);
 		}
-		View.Button("BtnBackToMenu", list, null, null);
+		View.Button("BtnBackToMenu", list, null, null).onClick.Add(new EventDelegate(delegate { SceneManager.LoadScene("MainMenuRound"); }));
 	}
 
 	static GameObject ShopingAssetsPrefab()

@@ -27,7 +27,15 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	public string spriteName = "";
+	string mSpriteName = "";
+
+	/// <summary>As in NGUI, null is kept as an empty name.</summary>
+	public string spriteName
+	{
+		get { return mSpriteName; }
+		set { mSpriteName = value ?? ""; }
+	}
+
 	public float fillAmount = 1f;
 }
 
