@@ -291,6 +291,7 @@ public class MainMenuV2 : MonoBehaviour {
 		EditProfileButton.gameObject.SetActive(true);
 		ProfilePicture.gameObject.SetActive(false);
 		RankSprite.gameObject.SetActive(false);
+		BtnLoginFacebook.gameObject.SetActive(true);
 		BtnLoginFacebook.normalSprite = Localization.Get("img_btn_fb_login");;
 	}
 	private void gameSparksLogin_OnFacebookLoginError(string errMessage){

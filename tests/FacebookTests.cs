@@ -8,8 +8,6 @@ using Xunit;
 
 public class FacebookTests
 {
-	const string Token = "test-token";
-
 	/// <summary>Starts the game and closes the first run's help and profile editor with 4 chosen.</summary>
 	static void Menu()
 	{
@@ -19,10 +17,9 @@ public class FacebookTests
 		Play.Click("ProfileEditor/BtnClose");
 	}
 
-	/// <summary>Logs in from the menu with a token this test gives Facebook.</summary>
+	/// <summary>Logs in from the menu with the token Facebook grants.</summary>
 	static void LogIn()
 	{
-		FB.TestToken = Token;
 		Play.Click("MainMenu/BtnLoginFacebook");
 		Engine.Run(0.2f);
 	}
@@ -37,6 +34,7 @@ public class FacebookTests
 	{
 		Menu();
 		string name = Play.Text("MainMenu/DisplayNameLabel");
+		FB.TestToken = null;
 		Play.Click("MainMenu/BtnLoginFacebook");
 		Engine.Run(0.2f);
 		Assert.False(FB.IsLoggedIn);
@@ -44,8 +42,9 @@ public class FacebookTests
 		Assert.False(Play.Shown("MessageBox"));
 
 		GSServer.SetReply("FacebookConnectRequest", "{\"error\":{\"accessToken\":\"NOT_VALID\"}}");
+		FB.TestToken = "test-token";
 		LogIn();
-		Assert.Equal(Token, Play.Last("FacebookConnectRequest").GetString("accessToken"));
+		Assert.Equal("test-token", Play.Last("FacebookConnectRequest").GetString("accessToken"));
 		Assert.Equal(Localization.Get("Menu_Facebook_LoginError"), Play.Text("MessageBox/MessageLabel"));
 		Assert.False(MainMenuV2.IsFacebookLogin);
 		Assert.Equal(name, Play.Text("MainMenu/DisplayNameLabel"));
@@ -61,7 +60,7 @@ public class FacebookTests
 		Menu();
 		GSServer.SetReply("ListChallengeRequest.RECEIVED", "{\"challengeInstances\":[{\"challengeId\":\"c1\"}]}");
 		LogIn();
-		Assert.Equal(Token, Play.Last("FacebookConnectRequest").GetString("accessToken"));
+		Assert.Equal(AccessToken.CurrentAccessToken.TokenString, Play.Last("FacebookConnectRequest").GetString("accessToken"));
 		Assert.Equal(Localization.Get("Menu_Facebook_Login_Success"), Play.Text("MessageBox/MessageLabel"));
 		Assert.Single(Object.FindObjectsOfType<MessageBox>());
 		Assert.True(MainMenuV2.IsFacebookLogin);
@@ -114,6 +113,7 @@ public class FacebookTests
 		Assert.Equal(name, Play.Text("MainMenu/DisplayNameLabel"));
 		Assert.Equal("4", Play.Sprite("MainMenu/AvatarSprite"));
 		Assert.True(Play.Shown("MainMenu/EditProfileButton"));
+		Assert.True(Play.Shown("MainMenu/BtnLoginFacebook"));
 		Assert.False(Play.Shown("MainMenu/RankSprite"));
 		Assert.False(Play.Shown("MainMenu/ProfilePicture"));
 		Assert.False(Play.Shown("MainMenu/InvitationsContainer"));

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): sign-in, app requests and feed shares. There is
-// no Facebook here: a log-in is refused unless a test has set FB.TestToken; requests and shares
-// report success.
+// no Facebook here: a log-in is granted a stand-in token, unless a test has set FB.TestToken to
+// null (the log-in is cancelled); requests and shares report success.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,9 +46,11 @@ namespace Facebook.Unity
 
 	public static class FB
 	{
-		/// <summary>Test hook: the token a log-in receives. Null (log-in refused) unless a test sets
-		/// it; cleared by Engine.Reset.</summary>
-		public static string TestToken;
+		const string StandInToken = "stand-in-token";
+
+		/// <summary>Test hook: the token a log-in receives, the stand-in's own unless a test sets
+		/// another, or null to cancel the log-in; restored by Engine.Reset.</summary>
+		public static string TestToken = StandInToken;
 
 		static bool initialized;
 		static bool loggedIn;
@@ -57,7 +59,7 @@ namespace Facebook.Unity
 		{
 			Engine.Resetting += delegate
 			{
-				TestToken = null;
+				TestToken = StandInToken;
 				initialized = false;
 				loggedIn = false;
 				AccessToken.CurrentAccessToken = null;
