@@ -258,7 +258,7 @@ public class FriendEntry : MonoBehaviour
 
 	void declineChallenge()
 	{						
-		string message = string.Format (Localization.Get("Multiplayer_Withdraw_Challenge_Text"), displayName);
+		string message = string.Format (Localization.Get("Multiplayer_Withdraw_Challenge_Text"), PlayerPrefs.GetString(PrefKeys.SIGNED_IN_USERNAME));
 		new DeclineChallengeRequest ()
 			.SetChallengeInstanceId (challengeId)
 			.SetMessage(message)			

@@ -1486,7 +1486,7 @@ public class GamePlay : MonoBehaviour
 				this.Player1.FacebookId = PlayerPrefs.GetString(PrefKeys.CHALLANGED_FACEBOOK_ID);
 			}
 			GameSparksLoginManager.Instance.OnPlayerStatsReceived += new GameSparksLoginManager.PlayerStatsReceivedHandler(this.loginManager_PlayerStatsRecevied);
-			GameSparksLoginManager.Instance.RequestUserStats(PlayerPrefs.GetString(PrefKeys.CHALLANGER_USER_ID));
+			GameSparksLoginManager.Instance.RequestUserStats(PlayerPrefs.GetString(PrefKeys.CHALLANGED_USER_ID));
 		}
 		this.Player1.EnableNetworkStatus = true;
 		this.Player2.EnableNetworkStatus = true;

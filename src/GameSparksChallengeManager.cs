@@ -157,7 +157,7 @@ public class GameSparksChallengeManager : MonoBehaviour
 	
 	public void msgbox_challengerStartedGame()
 	{		
-		PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenged);
+		PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenger);
 		// actionType 1 means started and 0 means canceled. This is the same mapping the
 		// MSG_CHALLENGER_GAMESTART_ACTION handler reads on the other device.
 		var request= new LogEventRequest_EVT_CHALLENGER_START_GAME_ACTION()
@@ -536,7 +536,7 @@ public class GameSparksChallengeManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The accepting side runs as Challenger, and challengerUserId is the player to ping. The
+	/// The accepting side runs as Challenged, and challengerUserId is the player to ping. The
 	/// counter and the challenger's last decision reset so a new wait gets the full 60 seconds.
 	/// </summary>
 	void onInviteAccepted(string challengeId, string challengedName, string challengerUserId, string challangerFbId, string challengerDisplayName)
@@ -558,7 +558,7 @@ public class GameSparksChallengeManager : MonoBehaviour
 
 		StartCoroutine(pingLoop());
 		
-		PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenger);
+		PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenged);
 		
 		// This tells the other player that their challenge was accepted and they should confirm
 		// the start.
@@ -629,7 +629,7 @@ public class GameSparksChallengeManager : MonoBehaviour
 			{
 				// The mode is set again on success, so the value is current when the
 				// CHALLENGE_STARTED message arrives.
-				PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenger);
+				PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenged);
 				NetworkManager.AddFriend(m_acceptingChallengerId);
 			}
 		});

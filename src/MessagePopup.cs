@@ -46,8 +46,7 @@ public class MessagePopup : MonoBehaviour {
     {
         string sceneName = SceneManager.GetActiveScene().name;
 
-        // The name checked here differs in spelling from the scene loaded below.
-        if (sceneName != "FacebookChallenge")
+        if (sceneName != "FacebookChallange")
         {
             // Tells the list scene to open in received-challenges mode.
             PlayerPrefs.SetInt(PrefKeys.MULTIPLAYER_LIST_MODE, (int)MainMenuV2.MultiplayerListMode.ReceivedMatches);

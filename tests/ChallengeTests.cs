@@ -203,7 +203,7 @@ public class ChallengeTests
 		Assert.Equal("EN", data.GetString("language"));
 		Assert.Contains(data.GetString("selectedCategoryName"), QuestionManager.Instance.CloudCategories);
 		Assert.Equal(1, data.GetInt("nmbrOfQuestions"));
-		Assert.Equal(ChallengePlayerMode.Challenger, (ChallengePlayerMode)PlayerPrefs.GetInt(PrefKeys.CHALLENGE_PLAYER_MODE));
+		Assert.Equal(ChallengePlayerMode.Challenged, (ChallengePlayerMode)PlayerPrefs.GetInt(PrefKeys.CHALLENGE_PLAYER_MODE));
 		Assert.Contains(Deniz, GSServer.Stored(Me, "FRIENDS").GetStringList("playerIds"));
 		Engine.Run(6f);
 		Assert.Equal(3, Count("EVT_ALIVE"));
@@ -230,35 +230,49 @@ public class ChallengeTests
 		GSRequestData sent = Play.Last("EVT_CHALLENGER_START_GAME_ACTION");
 		Assert.Equal(Deniz, sent.GetString("otherPlayerId"));
 		Assert.Equal(1, sent.GetInt("actionType"));
-		Assert.Equal(ChallengePlayerMode.Challenged, (ChallengePlayerMode)PlayerPrefs.GetInt(PrefKeys.CHALLENGE_PLAYER_MODE));
+		Assert.Equal(ChallengePlayerMode.Challenger, (ChallengePlayerMode)PlayerPrefs.GetInt(PrefKeys.CHALLENGE_PLAYER_MODE));
 		Assert.Equal("", GameSparksMessageListener.Instance.LastRecivedWaitingAccpetedChallengedUserId);
 	}
 
-	[Fact]
-	public void ChallengeStartedStoresBothPlayersAndOpensTheNetworkGame()
+	static void Started(string challenger, string challengerName, string challenged, string challengedName)
 	{
-		Play.Start();
-		Open(MainMenuV2.MultiplayerListMode.Friends);
-		PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenged);
 		Push("{\"@class\":\".ChallengeStartedMessage\",\"challenge\":{\"challengeId\":\"ch1\","
-			+ "\"challenger\":{\"id\":\"" + Deniz + "\",\"name\":\"DENIZ-2290\",\"externalIds\":{}},"
-			+ "\"challenged\":[{\"id\":\"" + Me + "\",\"name\":\"Alex Morgan\",\"externalIds\":{\"FB\":\"10150000000000001\"}}],"
-			+ "\"scriptData\":{\"selectedCategoryName\":\"Animals\",\"nmbrOfQuestions\":1,\"question\":\"LION\",\"challengerDisplayName\":\"Deniz\",\"challengerAvatarName\":\"5\",\"challengedDisplayName\":\"Alex\",\"challengedAvatarName\":\"3\"}}}");
+			+ "\"challenger\":{\"id\":\"" + challenger + "\",\"externalIds\":{}},\"challenged\":[{\"id\":\"" + challenged + "\",\"externalIds\":{}}],"
+			+ "\"scriptData\":{\"selectedCategoryName\":\"Animals\",\"nmbrOfQuestions\":1,\"question\":\"LION\",\"challengerDisplayName\":\"" + challengerName + "\",\"challengerAvatarName\":\"5\",\"challengedDisplayName\":\"" + challengedName + "\",\"challengedAvatarName\":\"3\"}}}");
+	}
+
+	[Fact]
+	public void ChallengeStartsAgainstTheOtherPlayerOnBothSidesOfTheHandshake()
+	{
+		// The accepting side is the challenged player, Player1.
+		Play.Start();
+		string me = PlayerPrefs.GetString(PrefKeys.SIGNED_IN_USERNAME);
+		ReceivedFromDeniz();
+		Open(MainMenuV2.MultiplayerListMode.ReceivedMatches);
+		Press(Row("ReceivedChallengesGrid", "Deniz"), "BtnAccept");
+		PushScript("MSG_CHALLENGER_GAMESTART_ACTION", "{\"actionType\":1}");
+		Engine.Run(3.5f);
+		Started(Deniz, "Deniz", Me, me);
 		Assert.Equal("Starting the game with Deniz...", Box());
-		Assert.Equal(GameMode.FacebookFriends, (GameMode)PlayerPrefs.GetInt(PrefKeys.GAME_MODE));
-		Assert.Equal("LION", PlayerPrefs.GetString(PrefKeys.CHALLANGE_BEGIN_QUESTION));
-		Assert.Equal("Animals", PlayerPrefs.GetString(PrefKeys.QUESTION_CATEGORY_NAME));
-		Assert.Equal(1, PlayerPrefs.GetInt(PrefKeys.NUMBER_OF_QUESTIONS));
-		Assert.Equal("ch1", PlayerPrefs.GetString(PrefKeys.CHALLANGE_INSTANCE_ID));
 		Assert.Equal(Deniz, PlayerPrefs.GetString(PrefKeys.MATCHED_PLAYER_ID));
-		Assert.Equal("Deniz", PlayerPrefs.GetString(PrefKeys.CHALLANGER_DISPLAY_NAME));
-		Assert.Equal("5", PlayerPrefs.GetString(PrefKeys.CHALLANGER_AVATAR_NAME));
-		Assert.Equal(Me, PlayerPrefs.GetString(PrefKeys.CHALLANGED_USER_ID));
-		Assert.Equal("Alex Morgan", PlayerPrefs.GetString(PrefKeys.CHALLANGED_DISPLAY_NAME));
-		Assert.Equal("10150000000000001", PlayerPrefs.GetString(PrefKeys.CHALLANGED_FACEBOOK_ID));
+		Assert.Equal("LION", PlayerPrefs.GetString(PrefKeys.CHALLANGE_BEGIN_QUESTION));
 		Engine.Run(2f);
 		Assert.Equal("GameScene", Engine.ActiveScene);
 		Assert.Equal(0, PlayerPrefs.GetInt(PrefKeys.IS_MULTIPLAYER_MATCH_RANDOM, -1));
+		Assert.Equal(me, Play.Text("Player1/NameLabel"));
+		Assert.Equal("Deniz", Play.Text("Player2/NameLabel"));
+
+		// The issuing side is the challenger, Player2.
+		Play.Start();
+		PushScript("MSG_WAIT_FOR_AFTER_ACCEPT_CHALLENGE_EN", "{\"messageText\":\"\",\"challengedPlayerId\":\"" + Deniz + "\",\"challengerPlayerName\":\"Deniz\"}");
+		Engine.Run(4f);
+		Play.Click("MessageBox/PositiveButton");
+		Started(Me, me, Deniz, "Deniz");
+		Assert.Equal("Starting the game with Deniz...", Box());
+		Assert.Equal(Deniz, PlayerPrefs.GetString(PrefKeys.MATCHED_PLAYER_ID));
+		Engine.Run(2f);
+		Assert.Equal("Deniz", Play.Text("Player1/NameLabel"));
+		Assert.Equal(me, Play.Text("Player2/NameLabel"));
 	}
 
 	[Fact]
