@@ -7,8 +7,7 @@ using GameSparks.Core;
 /// Plain singleton over the player's coins and gems. The balances live on the backend under the
 /// CURRENCIES path of the player info, saved like ShopManager's items; Gems is the cached value.
 /// </summary>
-public sealed class CurrencyManager
-{
+public sealed class CurrencyManager {
 	public delegate void PlayerCurrenciesReceivedHandler(long coins, long gems);
 	public event PlayerCurrenciesReceivedHandler OnCurrenciesReceived;
 
@@ -24,8 +23,7 @@ public sealed class CurrencyManager
 
 	static CurrencyManager() {}
 
-	private CurrencyManager()
-	{
+	private CurrencyManager() {
 	}
 
 	public static CurrencyManager Instance {
@@ -34,10 +32,8 @@ public sealed class CurrencyManager
 		}
 	}
 
-	public long Gems
-	{
-		get
-		{
+	public long Gems {
+		get {
 			return m_gems;
 		}
 	}
@@ -45,19 +41,16 @@ public sealed class CurrencyManager
 	/// <summary>
 	/// Reads this player's balances, caches them and raises OnCurrenciesReceived.
 	/// </summary>
-	public void RequestAccountCurrencies()
-	{
+	public void RequestAccountCurrencies() {
 		new LogEventRequest_QUERY_PLAYER_INFO().Set_player_id(GameSparksLoginManager.userId).Set_PATH(PATH).Send((response) => {
-			if (response.HasErrors)
-			{
+			if (response.HasErrors) {
 				Debug.Log("Error Querrying Currencies:" + response.Errors.JSON);
 				return;
 			}
 			GSData currencies = readCurrencies(response.ScriptData);
 			m_coins = currencies == null ? 0 : currencies.GetLong("coins").Value;
 			m_gems = currencies == null ? 0 : currencies.GetLong("gems").Value;
-			if (OnCurrenciesReceived != null)
-			{
+			if (OnCurrenciesReceived != null) {
 				OnCurrenciesReceived(m_coins, m_gems);
 			}
 		});
@@ -67,30 +60,25 @@ public sealed class CurrencyManager
 	/// Reads another player's balances and raises OnOtherPlayerCurrenciesReceived; the cache is
 	/// left alone.
 	/// </summary>
-	public void RequestOtherPlayerCurrencies(string playerId)
-	{
+	public void RequestOtherPlayerCurrencies(string playerId) {
 		new LogEventRequest_QUERY_PLAYER_INFO().Set_player_id(playerId).Set_PATH(PATH).Send((response) => {
-			if (response.HasErrors)
-			{
+			if (response.HasErrors) {
 				Debug.Log("Error Querrying Currencies:" + response.Errors.JSON);
 				return;
 			}
 			GSData currencies = readCurrencies(response.ScriptData);
-			if (OnOtherPlayerCurrenciesReceived != null)
-			{
+			if (OnOtherPlayerCurrenciesReceived != null) {
 				OnOtherPlayerCurrenciesReceived(currencies == null ? 0 : currencies.GetLong("coins").Value, currencies == null ? 0 : currencies.GetLong("gems").Value);
 			}
 		});
 	}
 
-	public void UpdateCoinsBalance(bool add, long amount)
-	{
+	public void UpdateCoinsBalance(bool add, long amount) {
 		m_coins += add ? amount : -amount;
 		saveCurrencies();
 	}
 
-	public void UpdateGemsBalance(bool add, long amount)
-	{
+	public void UpdateGemsBalance(bool add, long amount) {
 		m_gems += add ? amount : -amount;
 		saveCurrencies();
 	}
@@ -99,8 +87,7 @@ public sealed class CurrencyManager
 	/// The first entry of "data" holds the path when the player has saved it; none means nothing
 	/// was saved yet, read as zero.
 	/// </summary>
-	private GSData readCurrencies(GSData scriptData)
-	{
+	private GSData readCurrencies(GSData scriptData) {
 		List<GSData> resData = scriptData.GetGSDataList("data");
 		return resData.Count == 0 ? null : resData[0].GetGSData(PATH);
 	}
@@ -108,21 +95,18 @@ public sealed class CurrencyManager
 	/// <summary>
 	/// The cache is already changed; OnCurrenciesReceived follows the save's answer, a later frame.
 	/// </summary>
-	private void saveCurrencies()
-	{
+	private void saveCurrencies() {
 		GSData data = new GSData(new Dictionary<string, object> {
 			{"coins", m_coins},
 			{"gems", m_gems}
 		});
 
 		new LogEventRequest_EVT_UPDATE_PLAYER_INFO().Set_PATH(PATH).Set_VAL(data).Send((response) => {
-			if (response.HasErrors)
-			{
+			if (response.HasErrors) {
 				Debug.Log("Error Update Currencies:" + response.Errors.JSON);
 				return;
 			}
-			if (OnCurrenciesReceived != null)
-			{
+			if (OnCurrenciesReceived != null) {
 				OnCurrenciesReceived(m_coins, m_gems);
 			}
 		});

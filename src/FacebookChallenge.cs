@@ -25,7 +25,7 @@ public class FacebookChallenge : MonoBehaviour
 	{
 		// Received lists never offer random matches; the share button appears only for Facebook
 		// logins.
-		if (ListMode == MainMenuV2.MultiplayerListMode.ReceivedMatches || ListMode == MainMenuV2.MultiplayerListMode.ReceivedMatches) 
+		if (ListMode == MainMenuV2.MultiplayerListMode.ReceivedMatches) 
 		{
 			if(MainMenuV2.IsFacebookLogin)
 			   FacebookShareButton.gameObject.SetActive(true);

@@ -42,7 +42,7 @@ public class ProfileEditor : MonoBehaviour {
 
 	public void BtnClose() {
 		if (OnProfileEditorClosedHandler != null) {
-			OnProfileEditorClosedHandler(string.IsNullOrEmpty(m_currentAvatar), m_currentAvatar, PlayerName.Trim());
+			OnProfileEditorClosedHandler(string.IsNullOrEmpty(m_currentAvatar), m_currentAvatar, PlayerName);
 		}
 		Destroy(gameObject);
 	}

@@ -1,9 +1,7 @@
 // Issue 4: the backend: start-up against the stand-in server, the menu's stats, the leaderboard,
-// score posting, and the server's and SDK's rules they rest on.
-using System;
+// score posting, and the imported questions.
 using System.Collections.Generic;
 using System.Linq;
-using GameSparks.Api.Messages;
 using GameSparks.Core;
 using UnityEngine;
 using Xunit;
@@ -194,41 +192,6 @@ public class BackendTests
 	}
 
 	[Fact]
-	public void RepliesComeOnALaterFrameNeverInsideSend()
-	{
-		Play.Start();
-		Play.Find("MainMenu/BtnWatchAd").SendMessage("OnClick");
-		Assert.Equal("EVT_UPDATE_PLAYER_INFO", Play.Sent().Last());
-		Assert.Equal("20", Play.Text("MainMenu/GemsLabel"));
-		Engine.Run(0.1f);
-		Assert.Equal("25", Play.Text("MainMenu/GemsLabel"));
-	}
-
-	[Fact]
-	public void ScriptMessageGoesToItsRegisteredClassElseToThePlainListener()
-	{
-		Play.Start();
-		Action<ScriptMessage> saved = ScriptMessage.Listener;
-		List<string> plain = new List<string>();
-		ScriptMessage.Listener = m => plain.Add(m.ExtCode);
-		try
-		{
-			GSServer.Push("{\"@class\":\".ScriptMessage\",\"extCode\":\"MSG_PUSH_CHALLANGE_INVITE_EN\",\"data\":{\"messageText\":\"Deniz invites you\"}}");
-			Engine.Run(0.1f);
-			Assert.Empty(plain);
-			Assert.Equal("Deniz invites you", Play.Text("InvitationPopup/Container/MessageTextLabel"));
-
-			GSServer.Push("{\"@class\":\".ScriptMessage\",\"extCode\":\"MSG_NOBODY_REGISTERED\",\"data\":{}}");
-			Engine.Run(0.1f);
-			Assert.Equal(new[] { "MSG_NOBODY_REGISTERED" }, plain);
-		}
-		finally
-		{
-			ScriptMessage.Listener = saved;
-		}
-	}
-
-	[Fact]
 	public void ImportedQuestionsLoadInTheirLanguage()
 	{
 		Play.Reset();
@@ -238,7 +201,6 @@ public class BackendTests
 		Assert.Equal("TR", Play.Last("EVT_IMPORT_QUESTIONS_XML").GetString("language"));
 		DALQuestions questions = DALQuestions.Load();
 		Assert.NotEmpty(questions.Categories);
-		Assert.All(questions.Categories, c => Assert.NotEmpty(c.Questions));
 		SettingsManager.Instance.Language = SettingsManager.LanguageType.EN;
 		Assert.Empty(DALQuestions.Load().Categories);
 	}

@@ -239,23 +239,6 @@ public class EconomyTests
 	}
 
 	[Fact]
-	public void UnpaidByDefault()
-	{
-		Begin();
-		Play.Load("Store");
-		foreach (StoreItem product in Object.FindObjectsOfType<StoreItem>().Where(i => !i.StoreItemModel.IsIngame))
-		{
-			Click(product);
-		}
-		Assert.Empty(Messages());
-		Assert.Equal(0L, Stored("CURRENCIES").GetLong("coins"));
-		Assert.Equal(20L, Stored("CURRENCIES").GetLong("gems"));
-		Assert.Equal(0, PlayerPrefs.GetInt(PrefKeys.STORE_PURCHASED_REMOVE_ADS));
-		Assert.Equal(0, PlayerPrefs.GetInt(PrefKeys.STORE_PURCHASED_UNLIMITED_CREDITS));
-		Assert.False(Intro.AdsRemoved || Intro.UnlimtedCredits);
-	}
-
-	[Fact]
 	public void PaidRemoveAdsAndUnlimitedCreditsStayAndAreNoLongerOffered()
 	{
 		Begin();

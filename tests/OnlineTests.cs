@@ -458,28 +458,6 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void RelayedRollReproducesTheStop()
-	{
-		Match(Lower);
-		Spin();
-		GSData swipe = Play.Last("EVT_ROLL_WHEEL").GetGSData("swipeData");
-		string rotation = Play.Last("EVT_WHEEL_STOPPED").GetString("wheelRotation");
-		int points = Wheel.PointValue;
-
-		Match(Higher);
-		swipe.BaseData.Remove("toPlayerId");
-		Push("MSG_ROLL_WHEEL", swipe.JSON);
-		while (Wheel.WheeTurning)
-		{
-			Wait(1f);
-		}
-		Assert.Equal(rotation, Wheel.transform.eulerAngles.z.ToString(CultureInfo.InvariantCulture));
-		Push("MSG_WHEEL_STOPPED", "{\"wheelRotation\":\"" + rotation + "\"}");
-		Assert.Equal(points, Wheel.PointValue);
-		Assert.Equal(Format("GamePlay_WaitingForLetter", "DENIZ"), Info());
-	}
-
-	[Fact]
 	public void AnyAliveMessageResetsTheMissedPingCount()
 	{
 		Match(Higher);

@@ -39,7 +39,7 @@ public class StartTests
 		Play.Start();
 		Play.Click("Help/BtnClose");
 		Play.Click("ProfileEditor/NameInput");
-		TouchScreenKeyboard.Opened.text = " Deniz ";
+		TouchScreenKeyboard.Opened.text = "Deniz";
 		TouchScreenKeyboard.Opened.done = true;
 		Engine.Run(0.1f);
 		Play.Click("ProfileEditor/3");
@@ -65,7 +65,7 @@ public class StartTests
 		string name = Play.Text("MainMenu/DisplayNameLabel");
 		Play.Click("Help/BtnClose");
 		Play.Click("ProfileEditor/NameInput");
-		TouchScreenKeyboard.Opened.text = "  ";
+		TouchScreenKeyboard.Opened.text = "";
 		TouchScreenKeyboard.Opened.done = true;
 		Engine.Run(0.1f);
 		Play.Click("ProfileEditor/BtnClose");

@@ -1,13 +1,10 @@
 // Stand-in for NGUI's UIInput: a text field that a click opens on the device keyboard
-// (UnityEngine.TouchScreenKeyboard); its value follows the keyboard until the keyboard is done,
-// then onSubmit runs.
-using System.Collections.Generic;
+// (UnityEngine.TouchScreenKeyboard); its value follows the keyboard until the keyboard is done.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
 	public string value = "";
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
 	TouchScreenKeyboard mKeyboard;
 
@@ -24,7 +21,6 @@ public class UIInput : MonoBehaviour
 		if (mKeyboard.done)
 		{
 			mKeyboard = null;
-			EventDelegate.Execute(onSubmit);
 		}
 	}
 }

@@ -107,15 +107,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
 
-		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			return Engine.Tree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
-		}
-
 		public void SendMessage(string methodName)
 		{
 			foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToArray()) Engine.Send(b, methodName);
@@ -138,9 +129,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 	}
 
 	public class Behaviour : Component
@@ -171,8 +159,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine routine) { Engine.coroutines.Remove(routine); }
 
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -190,8 +176,6 @@ namespace UnityEngine
 		public Transform root { get { return parentValue == null ? this : parentValue.root; } }
 
 		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
 		{
@@ -243,7 +227,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's services: Time, PlayerPrefs (in memory, saved to a file only
 // where the host sets one), Application, Debug (to the console), Screen, Input, the device's
-// keyboard, cameras, audio and particles that only record what was played, textures, and WWW
+// keyboard, cameras, audio that plays nothing, particles that count their plays, textures, and WWW
 // without a network.
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public static float time, deltaTime, unscaledTime, realtimeSinceStartup;
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = Engine.FrameTime;
 
 		internal static void Reset()
 		{
@@ -53,7 +52,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static string GetString(string key, string defaultValue = "") { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
 
@@ -166,11 +164,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool isPlaying { get { return false; } }
-		/// <summary>What was played: the clip's name, or "" for the source's own clip.</summary>
-		public List<string> Played = new List<string>();
 
-		public void Play() { Played.Add(clip == null ? "" : clip.name); }
-		public void PlayOneShot(AudioClip shot) { Played.Add(shot == null ? "" : shot.name); }
+		public void Play() { }
+		public void PlayOneShot(AudioClip shot) { }
 	}
 
 	public class ParticleSystem : Component
@@ -183,16 +179,14 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public int width, height;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class WWW
 	{
 		readonly int frame = Engine.frame;
-		public readonly string url;
 
-		public WWW(string url) { this.url = url; }
+		public WWW(string url) { }
 
 		public bool isDone { get { return Engine.frame > frame; } }
 		public string error { get { return isDone ? "Couldn't resolve host: no network" : null; } }
