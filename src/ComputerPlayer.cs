@@ -18,10 +18,6 @@ public class ComputerPlayer : MonoBehaviour
 
 	public QuestionPanel questionPanel;
 
-	private static readonly List<string> Consonants_EN = new List<string> {
-		"B", "C", "D", "F", "G", "H", "J", "K", "L", "M", "N", "P", "Q", "R", "S", "T", "V", "W", "X", "Y", "Z"
-	};
-
 	// The chance, by AI level, that a pick is a letter of the answer.
 	private static readonly float[] KnowsLetterChance = { 0.4f, 0.6f, 0.8f };
 
@@ -33,7 +29,7 @@ public class ComputerPlayer : MonoBehaviour
 
 	public void GuessLetter(ref List<string> enteredLetters)
 	{
-		List<string> consonants = SettingsManager.Instance.Language == SettingsManager.LanguageType.TR ? QuestionManager.Instance.Consonants_TR : Consonants_EN;
+		List<string> consonants = SettingsManager.Instance.Language == SettingsManager.LanguageType.TR ? QuestionManager.Instance.Consonants_TR : QuestionManager.Instance.Consonants_EN;
 		List<string> hidden = questionPanel.HiddenLetters;
 		List<string> left = consonants.Except(enteredLetters).ToList();
 		List<string> known = left.Intersect(hidden).ToList();

@@ -1079,9 +1079,10 @@ public class GamePlay : MonoBehaviour
 	}
 	private bool hasMoreConsonants()
 	{
-		// Always compares against the Turkish consonant set, whatever keyboard language is active;
-		// an empty result means every consonant has been entered.
-		IEnumerable<string> remainingConsonants = QuestionManager.Instance.Consonants_TR.Except(this.m_enteredLetters);
+		// Compares against the consonant set of the active language, Turkish or else English (as
+		// ComputerPlayer picks); an empty result means every consonant has been entered.
+		List<string> consonants = SettingsManager.Instance.Language == SettingsManager.LanguageType.TR ? QuestionManager.Instance.Consonants_TR : QuestionManager.Instance.Consonants_EN;
+		IEnumerable<string> remainingConsonants = consonants.Except(this.m_enteredLetters);
 		return remainingConsonants.Count<string>() != 0;
 	}
 	private IEnumerator checkForForcedGameOver()

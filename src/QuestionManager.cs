@@ -16,6 +16,10 @@ public sealed class QuestionManager
 		"B", "C", "Ç", "D", "F", "G", "Ğ", "H", "J", "K", "L", "M", "N", "P", "R", "S", "Ş", "T", "V", "Y", "Z"
 	};
 
+	public readonly List<string> Consonants_EN = new List<string> {
+		"B", "C", "D", "F", "G", "H", "J", "K", "L", "M", "N", "P", "Q", "R", "S", "T", "V", "W", "X", "Y", "Z"
+	};
+
 	private DALQuestions m_questions;
 	private List<string> m_categories = new List<string>();
 	private List<string> m_cloudCategories = new List<string>();

@@ -194,8 +194,8 @@ public class GamePlayTests
 	[Fact]
 	public void NobodySolvesRevealsTheAnswerWithoutWinnerXp()
 	{
-		StartMatch("BtnPlaySideBySide", true, "ANKARA");
-		foreach (string consonant in QuestionManager.Instance.Consonants_TR)
+		StartMatch("BtnPlaySideBySide", "ANKARA");
+		foreach (string consonant in QuestionManager.Instance.Consonants_EN)
 		{
 			StopOn("250");
 			Key(consonant);
@@ -206,7 +206,7 @@ public class GamePlayTests
 			Play.Click("GamePlay/GuessButton");
 			Key("E");
 		}
-		Assert.Equal("Kimse cevabı bulamadı.", Info);
+		Assert.Equal("Nobody found the answer.", Info);
 		Engine.Run(3f);
 		Assert.Equal("ANKARA", Answer);
 		Assert.Equal(0, ScoreManager.Instance.Player1XP);

@@ -98,6 +98,19 @@ public class StartTests
 	}
 
 	[Fact]
+	public void GermanShowsGermanTextsAndSprites()
+	{
+		Play.Start();
+		Play.Click("Help/BtnClose");
+		Play.Click("ProfileEditor/BtnClose");
+		Play.Click("MainMenu/LanguageButton");
+		Play.Click("LanguageSelector/Buttons/Language_DE");
+		Assert.Equal("menu_btn_play_with_computer_de", Play.Sprite("MainMenu/BtnPlayWithComputer"));
+		Play.Click("MainMenu/BtnRatteUs");
+		Assert.Equal("Gefällt dir das Spiel? Bitte bewerte uns!", Play.Text("MessageBox/MessageLabel"));
+	}
+
+	[Fact]
 	public void RateUsOpensTheStorePage()
 	{
 		Play.Start();
