@@ -20,7 +20,7 @@ public static partial class Views
 		Transform t = game.transform;
 		game.Wheel = wheel(ui);
 		game.Keyboard_TR = keyboard("Keyboard_TR", t, QuestionManager.Instance.Consonants_TR.ToArray(), new string[] { "A", "E", "I", "İ", "O", "Ö", "U", "Ü" });
-		game.Keyboard_EN = keyboard("Keyboard_EN", t, new string[] { "B", "C", "D", "F", "G", "H", "J", "K", "L", "M", "N", "P", "Q", "R", "S", "T", "V", "W", "X", "Y", "Z" }, new string[] { "A", "E", "I", "O", "U" });
+		game.Keyboard_EN = keyboard("Keyboard_EN", t, QuestionManager.Instance.Consonants_EN.ToArray(), new string[] { "A", "E", "I", "O", "U" });
 		game.Player1 = View.Script<Player>("Player1", t, "LevelStar", "ProfilePicture", "NetworkStatusSprite", "ActiveSprite");
 		game.Player2 = View.Script<Player>("Player2", t, "LevelStar", "ProfilePicture", "NetworkStatusSprite", "ActiveSprite");
 		game.Player1.ActiveSprite.spriteName = "turn";
