@@ -72,7 +72,7 @@ public class GameInvite : MonoBehaviour
 		GameSparksChallengeManager.instance.challengerId = challengerId;
 		
 		if (OnInviteAccepted != null) {
-			OnInviteAccepted (challengeId, facebookId, challengerId, friendDisplayName);
+			OnInviteAccepted (challengeId, challengerId, facebookId, friendDisplayName);
 		}				
 	}
 	

@@ -298,6 +298,7 @@ public class GameSparksChallengeManager : MonoBehaviour
 		GameSparksMessageListener.Instance.OnChallengeWithdrawnReceived -= OnChallengeWithdrawn;
 		GameSparksMessageListener.Instance.OnChallengeDeclinedReceived -= OnChallengeDeclined;
 		GameSparksMessageListener.Instance.OnChallengerEnteredRoom -= OnChallengerEnteredRoom;
+		ScriptMessage.Listener -= onGameSparksMessageReceived_ChallangeManager;
 		ChallengeStartedMessage.Listener -= OnChallengeStarted_ChallengeManger;
 	}
 	

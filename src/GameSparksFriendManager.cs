@@ -40,6 +40,7 @@ public class GameSparksFriendManager : MonoBehaviour {
             Destroy(m_friends[i]);
         }
         m_friends.Clear();
+        EmptyListContainer.gameObject.SetActive(false);
 
         if (FacebookChallenge.ListMode == MainMenuV2.MultiplayerListMode.Friends)
         {

@@ -17,7 +17,7 @@ public class MultiplayerGameStart : MonoBehaviour
 
     string selectedCategoryName = string.Empty;
     private int selectedCategoryId;
-    private int numberOfQuestions = 0;
+    private int numberOfQuestions = 1;
 
 	void Start () {
 
@@ -74,8 +74,8 @@ public class MultiplayerGameStart : MonoBehaviour
 
         scriptData.Add("language", SettingsManager.Instance.LanguageCode);
         scriptData.Add("selectedCategoryName", selectedCategoryName);
-        // The count is fixed at 1; the value chosen in OnNumberOfQuestionsSelected is not sent.
-        scriptData.Add("nmbrOfQuestions", 1);
+        // The count chosen in OnNumberOfQuestionsSelected, 1 until one is chosen.
+        scriptData.Add("nmbrOfQuestions", numberOfQuestions);
         var requestData = new GSRequestData(scriptData);
 
         new AcceptChallengeRequest()

@@ -524,10 +524,10 @@ public class NetworkManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The returned list is the value from before this call. The query and update run
-	/// asynchronously and replace friendList only later, inside the callback.
+	/// The query and update run asynchronously and replace friendList only later, inside the
+	/// callback, so nothing is returned.
 	/// </summary>
-	public static ArrayList AddFriend(string playerId)
+	public static void AddFriend(string playerId)
 	{
 		new LogEventRequest_QUERY_PLAYER_INFO()
 			.Set_player_id(GameSparksLoginManager.userId)
@@ -624,13 +624,12 @@ public class NetworkManager : MonoBehaviour
 			}
 
 		});
-
-		// The caller gets friendList before the request completes. This is null on the first call
-		// and the previous value after that.
-		return friendList;
 	}
 
-	public static ArrayList GetFriendsRequest()
+	/// <summary>
+	/// The list arrives in onFriendsReceived once the query is answered.
+	/// </summary>
+	public static void GetFriendsRequest(Action<ArrayList> onFriendsReceived)
 	{
 
 		new LogEventRequest_QUERY_PLAYER_INFO()
@@ -645,12 +644,11 @@ public class NetworkManager : MonoBehaviour
 			else
 			{
 				var scriptData = response.ScriptData;
-				friendList = new ArrayList(scriptData.GetGSDataList("playerIds"));
+				var data = scriptData.GetGSDataList("data").ToArray()[0];
+				friendList = new ArrayList(data.GetGSData("FRIENDS").GetStringList("playerIds"));
+				onFriendsReceived(friendList);
 			}
 		});
-
-		// Like AddFriend, this returns friendList before the response has arrived.
-		return friendList;
 	}
 
 	public void SendGetExtraJoker()

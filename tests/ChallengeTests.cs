@@ -319,6 +319,13 @@ public class ChallengeTests
 		Assert.Equal(2, Count("EVT_LIST_WHEELONLINE_FRIENDS"));
 		Assert.Empty(Rows("FriendsGrid"));
 		Assert.True(Play.Shown("EmptyListContainer/Label"));
+
+		// A later rebuild that finds a friend takes the placeholder away.
+		SetFriends("{\"id\":\"" + Deniz + "\",\"online\":false,\"displayName\":\"Deniz\",\"avatarName\":\"\"}");
+		Object.FindObjectOfType<GameSparksFriendManager>().DisplayList();
+		Engine.Run(0.1f);
+		Assert.Single(Rows("FriendsGrid"));
+		Assert.False(Play.Shown("EmptyListContainer"));
 	}
 
 	[Fact]
@@ -337,12 +344,13 @@ public class ChallengeTests
 		Assert.Equal(QuestionManager.Instance.Categories, categories.items);
 		Assert.NotEmpty(categories.items);
 		categories.value = categories.items[1];
+		Play.Find("MultiplayerGameStart/NumberOfQuestionsPopupList").GetComponent<UIPopupList>().value = "3";
 		Play.Click("MultiplayerGameStart/OnAcceptStartGame");
 		GSRequestData accept = Play.Last("AcceptChallengeRequest");
 		Assert.Equal("ch1", accept.GetString("challengeInstanceId"));
 		Assert.Equal("EN", accept.GetGSData("scriptData").GetString("language"));
 		Assert.Equal(categories.items[1], accept.GetGSData("scriptData").GetString("selectedCategoryName"));
-		Assert.Equal(1, accept.GetGSData("scriptData").GetInt("nmbrOfQuestions"));
+		Assert.Equal(3, accept.GetGSData("scriptData").GetInt("nmbrOfQuestions"));
 		Assert.Equal(ChallengePlayerMode.Challenged, (ChallengePlayerMode)PlayerPrefs.GetInt(PrefKeys.CHALLENGE_PLAYER_MODE));
 	}
 
