@@ -64,7 +64,7 @@ public class GameOver : MonoBehaviour
         googleAnalytics.LogScreen("Gameover Network");
 
         // These three handlers are subscribed here, the achievement one before updateView
-        // progresses achievements. OnDestroy removes only the achievement handler.
+        // progresses achievements. OnDestroy removes all three.
         AchievementManager.Instance.OnAchievementAccomplished += achievement_OnAchievementAccomplished;
         updateView();
         toggleSound();
@@ -112,6 +112,8 @@ public class GameOver : MonoBehaviour
     void OnDestroy()
     {
         AchievementManager.Instance.OnAchievementAccomplished -= achievement_OnAchievementAccomplished;
+        CurrencyManager.Instance.OnCurrenciesReceived -= currencyManager_CurrenciesUpdated;
+        GameSparksLoginManager.Instance.OnPlayerStatsReceived -= gamesparksLoginManager_PlayerStatsReceived;
     }
 
     void achievement_OnAchievementAccomplished(string achievementMessage)

@@ -90,6 +90,7 @@ public class GamePlay : MonoBehaviour
 	private TouchScreenKeyboard keyboard;
 	private bool chatMessageSent;
 	private bool isChatMuted;
+	private bool isNetworkLost;
 	private bool m_isTripleScore;
 	private bool m_isTripleScoreNetworkPlayer;
 	private int m_PlayerXp;
@@ -365,9 +366,10 @@ public class GamePlay : MonoBehaviour
 			}
 		}
 		// Bot games have no network manager, so loss of connectivity is detected by polling
-		// reachability every fixed step.
-		if (this.m_gameMode == GameMode.OnlineBot && Application.internetReachability == NetworkReachability.NotReachable)
+		// reachability every fixed step; the lost-network message is shown once.
+		if (this.m_gameMode == GameMode.OnlineBot && !this.isNetworkLost && Application.internetReachability == NetworkReachability.NotReachable)
 		{
+			this.isNetworkLost = true;
 			this.HandleOnNetworkLost();
 		}
 	}

@@ -35,13 +35,18 @@ public class GameSparksMatchManager : MonoBehaviour {
     #endregion
     void Start()
     {
-        // Only the first instance claims the singleton; a later copy still runs the rest of Start,
-        // so it can also begin a search.
+        // Only the first instance claims the singleton; a later copy is destroyed before it can
+        // begin a search.
         if (_instance == null)
         {
             //If I am the first instance, make me the Singleton
             _instance = this;
             DontDestroyOnLoad(this);
+        }
+        else
+        {
+            Destroy(gameObject);
+            return;
         }
         m_playerXp = PlayerPrefs.GetInt(PrefKeys.SIGNED_IN_XP);
 
@@ -51,9 +56,8 @@ public class GameSparksMatchManager : MonoBehaviour {
             // Range with int bounds excludes the upper bound, so between 2 and 5 failed searches
             // are allowed before the bot starts.
             m_activateBotCheck=UnityEngine.Random.Range(2,6);
-            // player1DisplayName has not been set by anything at this point, so this first search
-            // carries whatever the field holds.
-            StartFindMatchRequest(player1DisplayName);
+            // The first search carries the stored display name, which a bot game keeps.
+            StartFindMatchRequest(PlayerPrefs.GetString(PrefKeys.PLAYER1_DISPLAY_NAME));
         }
         
     }
@@ -102,6 +106,7 @@ public class GameSparksMatchManager : MonoBehaviour {
                     // dropped without touching any stored match data.
                     if (m_checkingCanceled)
                     {
+                        m_checking = false;
                         return;
                     }
                     Debug.Log("Find Match Response:" + response.JSONString);
@@ -270,6 +275,7 @@ public class GameSparksMatchManager : MonoBehaviour {
             m_activateBotCheckCounter++;
             if (m_activateBotCheckCounter>=m_activateBotCheck)
             {
+                m_activateBotCheckCounter = 0;
                 if (Intro.IsGSAvailble && !m_checkingCanceled)
                 {
                     startGameOnlineBot(false); 
@@ -397,10 +403,15 @@ public class GameSparksMatchManager : MonoBehaviour {
     #endregion
 
     /// <summary>
-    /// The status argument is ignored; the categories are checked again in the second call.
+    /// A failed import starts nothing; after a good one the categories are checked again in the
+    /// second call.
     /// </summary>
     void HandleOnImportQuestions_Bot(bool status){
         SettingsManager.Instance.OnImportQuestions -= HandleOnImportQuestions_Bot;
+        if (!status)
+        {
+            return;
+        }
         QuestionManager.Instance.ResetLocalCategories();
         startGameOnlineBot(true);   
     }

@@ -165,6 +165,8 @@ public class GameoverOffline : MonoBehaviour
     void OnDestroy()
     {
         AchievementManager.Instance.OnAchievementAccomplished -= achievementManager_AchivementAccomplished;
+        CurrencyManager.Instance.OnCurrenciesReceived -= new CurrencyManager.PlayerCurrenciesReceivedHandler(currencyManager_CurrenciesUpdated);
+        GameSparksLoginManager.Instance.OnPlayerStatsReceived -= new GameSparksLoginManager.PlayerStatsReceivedHandler(gamesparksLoginManager_PlayerStatsReceived);
     }
     void achievementManager_AchivementAccomplished(string achievementMessage)
     {

@@ -15,10 +15,9 @@ public class PinTest : MonoBehaviour {
 	void FixedUpdate () {
 
 		int layerMask = 1 << 9;
-		Debug.DrawRay(transform.localPosition, -transform.up, Color.yellow);
-		// Uses localPosition where Pin uses world position. The two agree only when the object has
-		// no parent offset.
-		RaycastHit2D hit = Physics2D.Raycast((Vector2)transform.localPosition, -transform.up, Mathf.Infinity, layerMask) ;
+		Debug.DrawRay(transform.position, -transform.up, Color.yellow);
+		// Uses the world position, as Pin does.
+		RaycastHit2D hit = Physics2D.Raycast((Vector2)transform.position, -transform.up, Mathf.Infinity, layerMask) ;
 		if (hit) {
 			DebugPanel.Log ("Pin point", "Pin", hit.collider.name);
 		} else {

@@ -342,11 +342,14 @@ public class EconomyTests
 		ScoreManager.Instance.Player1XP = 300;
 		ScoreManager.Instance.Player2XP = 100;
 		Play.Load("GameOverOffline");
+		UILabel xp = Play.Find("GameoverOffline/PlayerXPLabel").GetComponent<UILabel>();
+		string shown = xp.text;
 		GSServer.SetReply("GET_PLAYER_STATS", "{\"scriptData\":{\"stats\":{\"xp\":2600,\"point\":0,\"win\":8,\"lost\":4}}}");
 		Play.Load("MainMenuRound");
 		Engine.Run(0.2f);
 		Assert.Equal("rank_3", Play.Sprite("MainMenu/RankSprite"));
 		Assert.Empty(Messages());
+		Assert.Equal(shown, xp.text);
 		Play.Load("Achievements");
 		Assert.Equal("Congratulations! You reached rank 3.", Play.Text("Achievements/Achievement_Rank"));
 	}

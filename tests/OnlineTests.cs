@@ -315,6 +315,15 @@ public class OnlineTests
 		Engine.Run(0.1f);
 		Assert.Equal("MainMenuRound", Engine.ActiveScene);
 
+		ToFriendsScreen();
+		Play.Click("RandomPlayerButton");
+		Engine.Run(2.1f);
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Engine.Run(1f);
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Assert.Single(Object.FindObjectsOfType<MessageBox>());
+		Assert.Equal(Localization.Get("Multiplayer_Network_Lost"), Play.Text("MessageBox/MessageLabel"));
+
 		Match(Higher);
 		Engine.ApplicationPause(true);
 		Assert.Equal(0f, Time.timeScale);
@@ -408,6 +417,23 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void ALeftGameOverTakesNoLaterBalancesOrStats()
+	{
+		GameOver(ChallengePlayerMode.Challenged, 15, -15, 500, true);
+		Play.Load("GameOver");
+		Engine.Run(1f);
+		UILabel coins = Play.Find("GameOver/PlayerCoinsLabel").GetComponent<UILabel>();
+		UILabel xp = Play.Find("GameOver/PlayerXPLabel").GetComponent<UILabel>();
+		string shown = coins.text + " " + xp.text;
+		GSServer.SetReply("QUERY_PLAYER_INFO", "{\"scriptData\":{\"data\":[{\"CURRENCIES\":{\"coins\":777,\"gems\":9}}]}}");
+		GSServer.SetReply("GET_PLAYER_STATS", "{\"scriptData\":{\"stats\":{\"xp\":2600,\"point\":0}}}");
+		Play.Click("GameOver/BtnBackToMenu");
+		Engine.Run(0.5f);
+		Assert.Equal("777", Play.Text("MainMenu/CoinsLabel"));
+		Assert.Equal(shown, coins.text + " " + xp.text);
+	}
+
+	[Fact]
 	public void GameOverPlaysOnlineAgainOnlyWhileACreditIsLeft()
 	{
 		GameOver(ChallengePlayerMode.Challenged, 15, -15, 0, true);
@@ -479,6 +505,14 @@ public class OnlineTests
 		Assert.Equal("FacebookChallange", Engine.ActiveScene);
 		Assert.Equal(5, MainMenuV2.MatchCredits);
 
+		// A match found after the close is dropped as well.
+		ReplyFound(Higher);
+		Play.Find("RandomPlayerButton").SendMessage("OnClick");
+		Play.Find("MessageBox").GetComponent<MessageBox>().ButtonCloseDialog();
+		Engine.Run(3f);
+		Assert.Equal("FacebookChallange", Engine.ActiveScene);
+
+		GSServer.SetReply("FindMatchRequest", "{\"error\":{\"match\":\"NO_MATCH_FOUND\"}}");
 		Play.Click("RandomPlayerButton");
 		Engine.Run(2.1f);
 		Assert.Equal("GameScene", Engine.ActiveScene);
@@ -489,15 +523,31 @@ public class OnlineTests
 	public void WithAutoMatchOnTheBotStartsAfterTwoToFiveFailedSearches()
 	{
 		Play.Start();
+		string name = PlayerPrefs.GetString(PrefKeys.PLAYER1_DISPLAY_NAME);
 		SettingsManager.Instance.IsAutoMatchAvailable = true;
 		try
 		{
+			// A failed question import starts no bot and is not sent again.
+			Play.Reset(true);
+			GSServer.SetReply("EVT_IMPORT_QUESTIONS_XML", "{\"error\":{\"error\":\"timeout\"}}");
+			Engine.LoadScene("Intro");
+			Engine.Run(3f);
+			Assert.Single(Play.Sent(), "EVT_IMPORT_QUESTIONS_XML");
+
 			Play.Reset(true);
 			Engine.LoadScene("Intro");
 			Engine.Run(3f);
 			Assert.InRange(Play.Sent().Count(k => k == "FindMatchRequest"), 2, 5);
 			Assert.Equal("GameScene", Engine.ActiveScene);
 			Assert.Equal(GameMode.OnlineBot, (GameMode)PlayerPrefs.GetInt(PrefKeys.GAME_MODE));
+			Assert.Equal(name, Play.Text("Player1/NameLabel"));
+
+			// Intro loaded again keeps the one match manager, which does not search again.
+			SettingsManager.Instance.IsAutoMatchAvailable = true;
+			int searches = Play.Sent().Count(k => k == "FindMatchRequest");
+			Play.Load("Intro");
+			Assert.Single(Object.FindObjectsOfType<GameSparksMatchManager>());
+			Assert.Equal(searches, Play.Sent().Count(k => k == "FindMatchRequest"));
 		}
 		finally
 		{
