@@ -74,7 +74,10 @@ public class Intro : MonoBehaviour {
 		GS.GameSparksAvailable = 
 			(isAvailable)=>{
 			DebugPanel.Log("GS", "GS is ready");
-			IsGSAvailble = true;
+			IsGSAvailble = isAvailable;
+			if(!isAvailable){
+				return;
+			}
 
 			// when ready, request 
 			new DeviceAuthenticationRequest().Send((response) => {
@@ -143,8 +146,8 @@ public class Intro : MonoBehaviour {
 
 
 	/// <summary>
-	/// The version check needs an authenticated session; if authentication fails here, nothing
-	/// further happens.
+	/// The version check needs an authenticated session; if authentication fails here, startup
+	/// goes on without it.
 	/// </summary>
 	private void checkForcedVersion(){
 		// Check Version
@@ -154,6 +157,8 @@ public class Intro : MonoBehaviour {
 			{
 				if(!response.HasErrors){
 					requestCheckVersionService();
+				}else{
+					displayAdMobInter();
 				}
 			});
 		}else{

@@ -160,6 +160,9 @@ public class MainMenuV2 : MonoBehaviour {
 		m_gameSparksLoginManager.OnFacebookLoginError -= new GameSparksLoginManager.FacebookLoginErrorHandler(gameSparksLogin_OnFacebookLoginError);
 		m_gameSparksLoginManager.OnPlayerStatsReceived -= new GameSparksLoginManager.PlayerStatsReceivedHandler(HandleOnPlayerStatsReceived);
 		m_gameSparksLoginManager.OnFacebookLoggedOut -= new GameSparksLoginManager.FacebookLoggedOutHandler(HandleOnFacebookLoggedOut);
+		CurrencyManager.Instance.OnCurrenciesReceived -= new CurrencyManager.PlayerCurrenciesReceivedHandler(coinManager_OnCurrenciesReceived);
+		QuestionManager.Instance.OnCloudCategoriesReset -= new QuestionManager.CloudCategoriesResetHandler(questionManager_CloudCategoriesResetFriends);
+		QuestionManager.Instance.OnCloudCategoriesReset -= new QuestionManager.CloudCategoriesResetHandler(questionManager_CloudCategoriesResetRecentPlayers);
 	}
 
 	public static String GenerateRandomName(bool updateGameSparks){
@@ -323,6 +326,7 @@ public class MainMenuV2 : MonoBehaviour {
 				AvatarSprite.gameObject.SetActive(false);
 			}
 		}catch(Exception e){
+			Debug.LogError("Error Processing Facebook User Info:"+e.StackTrace);
 		}
 	}
 
@@ -372,11 +376,13 @@ public class MainMenuV2 : MonoBehaviour {
 	}
 
 	public void BtnPlayFacebook(){
+		QuestionManager.Instance.OnCloudCategoriesReset -= new QuestionManager.CloudCategoriesResetHandler(questionManager_CloudCategoriesResetFriends);
 		QuestionManager.Instance.OnCloudCategoriesReset += new QuestionManager.CloudCategoriesResetHandler(questionManager_CloudCategoriesResetFriends);
 		QuestionManager.Instance.ResetCloudCategories();
 	}
 	public void BtnPlayOnline(){
 		if(Intro.IsGSAvailble){
+			QuestionManager.Instance.OnCloudCategoriesReset -= new QuestionManager.CloudCategoriesResetHandler(questionManager_CloudCategoriesResetRecentPlayers);
 			QuestionManager.Instance.OnCloudCategoriesReset += new QuestionManager.CloudCategoriesResetHandler(questionManager_CloudCategoriesResetRecentPlayers);
 			QuestionManager.Instance.ResetCloudCategories();
 		}else{
@@ -606,6 +612,7 @@ public class MainMenuV2 : MonoBehaviour {
 	private GameSparksLoginManager m_gameSparksLoginManager;
 
 	private void displayAdMobBanner(){
+		RemoveBannerAds();
 		bannerView = new BannerView (AD_UNIT_ID, AdSize.Banner, AdPosition.Bottom);
 		AdRequest _request = new AdRequest.Builder ().Build ();
 		if (Intro.AdsRemoved) {

@@ -40,9 +40,10 @@ public class MessageBox : MonoBehaviour
             if (toggleTimer == true)
             {
                 TimerLabel.gameObject.SetActive(true);
-                // The handler is added on every enable, so toggling the timer on twice closes the
-                // dialog twice when it runs out.
+                // The handler is added once however often the timer is switched on, so the dialog
+                // closes once when it runs out.
                 CoundownTimer.StartCountdown();
+                CoundownTimer.OnCountDownExceeded -= countDownTimer_OnCountDownExceeded;
                 CoundownTimer.OnCountDownExceeded += countDownTimer_OnCountDownExceeded;
             }
             else
@@ -109,7 +110,7 @@ public class MessageBox : MonoBehaviour
     }
 
     [HideInInspector]
-    static string message;
+    string message;
     public string Message
     {
         get
@@ -188,8 +189,9 @@ public class MessageBox : MonoBehaviour
         // Buttons are shown first so the Message setter below hides the close button.
         ToggleButtons = true;
 
-        // A null callback keeps any earlier callback and target, so reusing the dialog can fire a
-        // stale callback.
+        // A null callback clears any earlier one, so reusing the dialog fires no stale callback.
+        m_doneCallback = null;
+        m_closeCallback = null;
         if (doneCallback != null)
         {
             m_target = target;

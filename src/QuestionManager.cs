@@ -104,7 +104,7 @@ public sealed class QuestionManager
 	/// <summary>
 	/// Fetches the current language's question set from the backend, stores it like the local one,
 	/// and raises OnCloudCategoriesReset with its category names. Callers subscribe just before
-	/// asking and never unsubscribe, so the handlers are for this answer only.
+	/// asking, and the handlers are for this answer only.
 	/// </summary>
 	public void ResetCloudCategories()
 	{

@@ -122,6 +122,7 @@ public class ShopingAssets : MonoBehaviour {
 		if (isCurrentUser) {
 
 			//request to the current balance of the current logged in player
+			CurrencyManager.Instance.OnCurrenciesReceived -= new CurrencyManager.PlayerCurrenciesReceivedHandler (currencyManager_OnCurrenciesReceived);
 			CurrencyManager.Instance.OnCurrenciesReceived += new CurrencyManager.PlayerCurrenciesReceivedHandler (currencyManager_OnCurrenciesReceived);
 			CurrencyManager.Instance.RequestAccountCurrencies ();
 
@@ -133,6 +134,7 @@ public class ShopingAssets : MonoBehaviour {
 
 		} else {
 			//request balance
+			CurrencyManager.Instance.OnOtherPlayerCurrenciesReceived -= new CurrencyManager.OtherPlayerCurrenciesReceivedHandler (currencyManager_OnOtherPlayerCurrenciesReceived);
 			CurrencyManager.Instance.OnOtherPlayerCurrenciesReceived += new CurrencyManager.OtherPlayerCurrenciesReceivedHandler (currencyManager_OnOtherPlayerCurrenciesReceived);
 			CurrencyManager.Instance.RequestOtherPlayerCurrencies(playerId);
 		}

@@ -70,7 +70,9 @@ public class Store : MonoBehaviour {
 
 
 	private IEnumerator loadUnityAd() {
-		yield return Advertisement.IsReady();
+		while (!Advertisement.IsReady()) {
+			yield return null;
+		}
 		Debug.Log("Unity Reward Ad Ready!");
 		m_isRewardedAdReady = true;
 	}

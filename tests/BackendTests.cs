@@ -69,8 +69,11 @@ public class BackendTests
 	}
 
 	[Fact]
-	public void UnavailableBackendStillOpensTheMenuAfterPolling()
+	public void UnavailableOrRefusingBackendStillOpensTheMenu()
 	{
+		StartWith("DeviceAuthenticationRequest", "{\"error\":{\"DEVICE\":\"UNRECOGNISED\"}}");
+		Assert.Equal("MainMenuRound", Engine.ActiveScene);
+
 		Play.Reset();
 		GSServer.Available = false;
 		Engine.LoadScene("Intro");

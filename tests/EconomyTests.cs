@@ -117,6 +117,15 @@ public class EconomyTests
 		Assert.Equal(613L, Stored("CURRENCIES").GetLong("coins"));
 		Assert.Equal("613", Play.Text("ShopingAssets/CoinsLabel"));
 		Assert.False(Play.Shown("ShopingAssets/EmptyListContainer"));
+
+		// The closed collection and a menu left behind no longer show later balances.
+		UILabel[] gems = { Play.Find("ShopingAssets/GemsLabel").GetComponent<UILabel>(), Play.Find("MainMenu/GemsLabel").GetComponent<UILabel>() };
+		Play.Click("ShopingAssets/BtnClose");
+		Play.Load("MainMenuRound");
+		Play.Click("MainMenu/BtnWatchAd");
+		Engine.Run(0.2f);
+		Assert.Equal("25", Play.Text("MainMenu/GemsLabel"));
+		Assert.Equal(new[] { "20", "20" }, gems.Select(l => l.text));
 	}
 
 	[Fact]

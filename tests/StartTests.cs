@@ -130,5 +130,11 @@ public class StartTests
 			Play.Click("BtnBackToMenu");
 			Assert.Equal("MainMenuRound", Engine.ActiveScene);
 		}
+
+		// A scene opened before the play button's questions arrive stays open.
+		Play.Find("MainMenu/BtnPlayWithOthers").SendMessage("OnClick");
+		Play.Click("MainMenu/BtnShop");
+		Engine.Run(0.2f);
+		Assert.Equal("Shop", Engine.ActiveScene);
 	}
 }
