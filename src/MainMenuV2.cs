@@ -443,12 +443,18 @@ public class MainMenuV2 : MonoBehaviour {
 	}
 	private void HandleOnImportQuestions_Offline(bool status){
 		SettingsManager.Instance.OnImportQuestions -= new SettingsManager.ImportQuestionsHandler(HandleOnImportQuestions_Offline);
+		if(!status){
+			return;
+		}
 		QuestionManager.Instance.ResetLocalCategories();
 		PlayerPrefs.SetInt(PrefKeys.GAME_MODE, (int) GameMode.OfflineMultiPlayer);
 		startOfflineGame();
 	}
 	private void HandleOnImportQuestions_Computer(bool status){
 		SettingsManager.Instance.OnImportQuestions -= new SettingsManager.ImportQuestionsHandler(HandleOnImportQuestions_Computer);
+		if(!status){
+			return;
+		}
 		QuestionManager.Instance.ResetLocalCategories();
 		PlayerPrefs.SetInt(PrefKeys.GAME_MODE, (int) GameMode.OfflineComputer);
 		startOfflineGame();

@@ -83,6 +83,10 @@ public class BackendTests
 		Assert.Equal("MainMenuRound", Engine.ActiveScene);
 		Assert.DoesNotContain("DeviceAuthenticationRequest", Play.Sent());
 		Assert.False(Play.Shown("MainMenu/RankSprite"));
+		// Without questions a computer match asks the unreachable backend once a click.
+		Play.Click("MainMenu/BtnPlayWithComputer");
+		Engine.Run(1f);
+		Assert.Single(Play.Sent(), "EVT_IMPORT_QUESTIONS_XML");
 	}
 
 	[Fact]
