@@ -142,7 +142,7 @@ public class GamePlay : MonoBehaviour
 		Screen.sleepTimeout = -1;
 		this.initSoundSettings();
 		this.AudioFx.PlayOneShot(this.NewQuestion);
-		this.CountdownTimer.CountdownFromSeconds = 13f;
+		this.CountdownTimer.CountdownFromSeconds = kGameplayCountdownFrom;
 		ScoreManager.Instance.Reset();
 		this.CountdownTimer.OnCountDownExceeded += new CountdownTimer.CountdownExceeded(this.HandleOnCountDownExceeded);
 		this.Wheel.OnWheelStartSpining += new Wheel.WheelStartSpining(this.Wheel_OnWheelStartSpining);
@@ -165,7 +165,7 @@ public class GamePlay : MonoBehaviour
 			this.m_isInfinitePlay = true;
 		}
 		this.InfoPanel.DisplayMessage(string.Format(Localization.Get("GamePlay_Spiner"), this.m_currentPlayer.Name));
-		this.CountdownTimer.StartCountdown(13);
+		this.CountdownTimer.StartCountdown(kGameplayCountdownFrom);
 	}
 	private void toggleTurnIndicator(bool state)
 	{
@@ -409,7 +409,7 @@ public class GamePlay : MonoBehaviour
 			this.toggleKeyboard(false);
 		}
 		this.switchPlayers();
-		this.CountdownTimer.StartCountdown(13);
+		this.CountdownTimer.StartCountdown(kGameplayCountdownFrom);
 	}
 	private void startDropTimer(CountdownTimer timer)
 	{
@@ -470,7 +470,7 @@ public class GamePlay : MonoBehaviour
 	}
 	private void HandleOnNetworkPlayerStartedGuessing()
 	{
-		this.CountdownTimer.StartCountdown(30);
+		this.CountdownTimer.StartCountdown(kGuessAnswerCountdownFrom);
 		this.InfoPanel.DisplayMessage(string.Format(Localization.Get("GamePlay_GuessTheAnswer"), this.m_currentPlayer.Name));
 		this.QuestionPanel.WaitForAnswerLetter();
 	}
@@ -526,9 +526,9 @@ public class GamePlay : MonoBehaviour
 			new LogEventRequest_EVT_XP_PENALTY().Set_terminatedPlayerId(this.Player2.UserId).Send(new Action<LogEventResponse>(delegate(LogEventResponse response)
 			{
 			}));
-			MessageBox messageBox2 = this.instantiateMessageBox();
-			messageBox2.CharacterSpriteId = 1;
-			messageBox2.ShowMessage(this, "messagebox_close_new_turn", "messagebox_close_new_turn", string.Format(Localization.Get("GamePlay_NetworkPlayerTerminatedGame"), this.Player2.Name, this.Player1.Name));
+			MessageBox messageBox = this.instantiateMessageBox();
+			messageBox.CharacterSpriteId = 1;
+			messageBox.ShowMessage(this, "messagebox_close_new_turn", "messagebox_close_new_turn", string.Format(Localization.Get("GamePlay_NetworkPlayerTerminatedGame"), this.Player2.Name, this.Player1.Name));
 		}
 	}
 	private void guessQuestion(string guessedLetter)
@@ -539,8 +539,7 @@ public class GamePlay : MonoBehaviour
 			// same sequence.
 			this.m_networkManager.SendGuessAnswerLetterEvent(guessedLetter);
 		}
-		bool flag = this.QuestionPanel.CheckAnswerLetter(guessedLetter);
-		if (flag)
+		if (this.QuestionPanel.CheckAnswerLetter(guessedLetter))
 		{
 			this.AudioFx.PlayOneShot(this.GuessCorrectLetter);
 			this.QuestionPanel.WaitForAnswerLetter();
@@ -562,7 +561,7 @@ public class GamePlay : MonoBehaviour
 	}
 	private void m_computerPlayer_OnComputerGuessedAnswer()
 	{
-		this.CountdownTimer.StartCountdown(30);
+		this.CountdownTimer.StartCountdown(kGuessAnswerCountdownFrom);
 		base.StartCoroutine(this.QuestionPanel.DisplayCorrectAnswer());
 	}
 	private void QuestionPanel_OnGuessCorrect()
@@ -642,9 +641,7 @@ public class GamePlay : MonoBehaviour
 		{
 			string languageCode = SettingsManager.Instance.LanguageCode;
 			string categoryName = PlayerPrefs.GetString(PrefKeys.QUESTION_CATEGORY_NAME);
-			string userId = this.Player1.UserId;
-			string userId2 = this.Player2.UserId;
-			this.QuestionPanel.GenerateCloudRandomQuestion(languageCode, categoryName, userId, userId2);
+			this.QuestionPanel.GenerateCloudRandomQuestion(languageCode, categoryName, this.Player1.UserId, this.Player2.UserId);
 		}
 		else
 		{
@@ -748,8 +745,7 @@ public class GamePlay : MonoBehaviour
 		{
 			this.m_networkManager.SendFriendshipRequest(text);
 		}
-		string text2 = Localization.Get("GamePlay_friendship_request_sent");
-		this.InfoPanel.DisplayMessage(text2);
+		this.InfoPanel.DisplayMessage(Localization.Get("GamePlay_friendship_request_sent"));
 	}
 	public void messagaebox_close_sleep_terminate()
 	{
@@ -863,7 +859,7 @@ public class GamePlay : MonoBehaviour
 		{
 			this.ChatMessageList.Add(string.Concat(new string[]
 			{
-				"[99ff00]",
+				player1ChatColor,
 				this.Player1.Name,
 				":[-] ",
 				text
@@ -873,7 +869,7 @@ public class GamePlay : MonoBehaviour
 		{
 			this.ChatMessageList.Add(string.Concat(new string[]
 			{
-				"[dddddd]",
+				player2ChatColor,
 				this.Player2.Name,
 				":[-] ",
 				text
@@ -980,7 +976,7 @@ public class GamePlay : MonoBehaviour
 		if (nmbrFound > 0)
 		{
 			this.InfoPanel.DisplayMessage(string.Format(Localization.Get("GamePlay_FoundVowels"), nmbrFound, vowel));
-			this.CountdownTimer.StartCountdown(13);
+			this.CountdownTimer.StartCountdown(kGameplayCountdownFrom);
 		}
 		else
 		{
@@ -1017,10 +1013,9 @@ public class GamePlay : MonoBehaviour
 		}
 		else if (foundCount > 0)
 		{
-			int pointValue = this.Wheel.PointValue;
 			// Points are the wheel slot value times the number of matching letters; e.g. slot 300
 			// with 2 matches gives 600, or 1800 with triple score active.
-			int earnedPoints = pointValue * foundCount;
+			int earnedPoints = this.Wheel.PointValue * foundCount;
 			if (this.m_isTripleScore || this.m_isTripleScoreNetworkPlayer)
 			{
 				this.TripleScoreParticleFx.Play();
@@ -1052,7 +1047,7 @@ public class GamePlay : MonoBehaviour
 			{
 				this.toggleTurnIndicator(true);
 			}
-			this.CountdownTimer.StartCountdown(13);
+			this.CountdownTimer.StartCountdown(kGameplayCountdownFrom);
 		}
 		else
 		{
@@ -1301,7 +1296,7 @@ public class GamePlay : MonoBehaviour
 		// The switch sound is delayed one second so it does not overlap the result sound just
 		// played.
 		base.StartCoroutine(this.switchPlayerAudioFx());
-		this.CountdownTimer.StartCountdown(13);
+		this.CountdownTimer.StartCountdown(kGameplayCountdownFrom);
 	}
 	private IEnumerator switchPlayerAudioFx()
 	{
@@ -1339,7 +1334,7 @@ public class GamePlay : MonoBehaviour
 		{
 			this.Wheel.AllowSpin = true;
 		}
-		this.CountdownTimer.StartCountdown(13);
+		this.CountdownTimer.StartCountdown(kGameplayCountdownFrom);
 	}
 	private void initOfflineMode()
 	{
@@ -1353,8 +1348,7 @@ public class GamePlay : MonoBehaviour
 		}
 		this.Player1.RankSprite.gameObject.SetActive(false);
 		this.Player2.RankSprite.gameObject.SetActive(false);
-		int categoryIndex = PlayerPrefs.GetInt(PrefKeys.QUESTION_CATEGORY_INDEX);
-		QuestionManager.Instance.SelectedCategoryIndex = categoryIndex;
+		QuestionManager.Instance.SelectedCategoryIndex = PlayerPrefs.GetInt(PrefKeys.QUESTION_CATEGORY_INDEX);
 		this.CategoryNameLabel.text = QuestionManager.Instance.CategoryName;
 		this.m_nmbrOfQuestions = PlayerPrefs.GetInt(PrefKeys.NUMBER_OF_QUESTIONS);
 		this.Player1.Name = PlayerPrefs.GetString(PrefKeys.PLAYER1_DISPLAY_NAME);
@@ -1392,7 +1386,7 @@ public class GamePlay : MonoBehaviour
 		if (this.m_gameMode == GameMode.OnlineBot)
 		{
 			this.m_challengePlayerMode = ChallengePlayerMode.Challenged;
-			PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, 1);
+			PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenged);
 			this.Player1.UserId = PlayerPrefs.GetString(PrefKeys.SIGNED_IN_ID);
 			this.ChatMessageButton.gameObject.SetActive(true);
 			this.MuteChatButton.gameObject.SetActive(true);
@@ -1400,8 +1394,7 @@ public class GamePlay : MonoBehaviour
 			this.Player1.RankSpriteName = PlayerPrefs.GetString(PrefKeys.SIGNED_IN_RANK_SPRITE_NAME);
 			// Range with int arguments excludes the upper bound, so the bot's rank sprite is
 			// always rank_1 or rank_2.
-			string rankSpriteName = "rank_" + UnityEngine.Random.Range(1, 3).ToString();
-			this.Player2.RankSpriteName = rankSpriteName;
+			this.Player2.RankSpriteName = "rank_" + UnityEngine.Random.Range(1, 3).ToString();
 			this.Player1.EnableNetworkStatus = true;
 			this.Player2.EnableNetworkStatus = true;
 			this.Player1.ToggleNetworkStatus = true;
@@ -1418,7 +1411,7 @@ public class GamePlay : MonoBehaviour
 		}
 		if (this.m_gameMode == GameMode.OfflineComputer || this.m_gameMode == GameMode.OfflineMultiPlayer)
 		{
-			PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, 1);
+			PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenged);
 		}
 	}
 	private void initOnlineMode()
@@ -1540,13 +1533,11 @@ public class GamePlay : MonoBehaviour
 		this.m_isTripleScoreNetworkPlayer = true;
 		if (this.m_challengePlayerMode == ChallengePlayerMode.Challenged)
 		{
-			string text = string.Format(Localization.Get("Multiplayer_UseTripleScore"), this.Player2.Name);
-			this.InfoPanel.DisplayMessage(text);
+			this.InfoPanel.DisplayMessage(string.Format(Localization.Get("Multiplayer_UseTripleScore"), this.Player2.Name));
 		}
 		else
 		{
-			string text2 = string.Format(Localization.Get("Multiplayer_UseTripleScore"), this.Player1.Name);
-			this.InfoPanel.DisplayMessage(text2);
+			this.InfoPanel.DisplayMessage(string.Format(Localization.Get("Multiplayer_UseTripleScore"), this.Player1.Name));
 		}
 	}
 	private void HandleOnNetworkPlayerGetExtraJoker()
@@ -1556,14 +1547,12 @@ public class GamePlay : MonoBehaviour
 		if (this.m_challengePlayerMode == ChallengePlayerMode.Challenged)
 		{
 			this.Player2.Joker++;
-			string text = string.Format(Localization.Get("Multiplayer_GetExtraJoker"), this.Player2.Name);
-			this.InfoPanel.DisplayMessage(text);
+			this.InfoPanel.DisplayMessage(string.Format(Localization.Get("Multiplayer_GetExtraJoker"), this.Player2.Name));
 		}
 		else
 		{
 			this.Player1.Joker++;
-			string text2 = string.Format(Localization.Get("Multiplayer_GetExtraJoker"), this.Player1.Name);
-			this.InfoPanel.DisplayMessage(text2);
+			this.InfoPanel.DisplayMessage(string.Format(Localization.Get("Multiplayer_GetExtraJoker"), this.Player1.Name));
 		}
 	}
 	private void HandleonNetworkPlayerFriendshipAccepted()
@@ -1684,7 +1673,7 @@ public class GamePlay : MonoBehaviour
 		keyboardComponent.DisplayVowelMode = Keyboard.DisplayVowelEnum.Guess;
 		keyboardComponent.EnableVowels = true;
 		this.QuestionPanel.WaitForAnswerLetter();
-		this.CountdownTimer.StartCountdown(30);
+		this.CountdownTimer.StartCountdown(kGuessAnswerCountdownFrom);
 	}
 	public void BtnUseVowels()
 	{
@@ -1860,17 +1849,13 @@ public class GamePlay : MonoBehaviour
 	}
 	public void BtnToggleMusic()
 	{
-		bool flag = SettingsManager.Instance.IsSoundOn;
-		flag = !flag;
-		SettingsManager.Instance.IsSoundOn = flag;
+		SettingsManager.Instance.IsSoundOn = !SettingsManager.Instance.IsSoundOn;
 		SettingsManager.Instance.saveSettings();
 		this.initSoundSettings();
 	}
 	public void BtnToggleFx()
 	{
-		bool flag = SettingsManager.Instance.IsFxOn;
-		flag = !flag;
-		SettingsManager.Instance.IsFxOn = flag;
+		SettingsManager.Instance.IsFxOn = !SettingsManager.Instance.IsFxOn;
 		SettingsManager.Instance.saveSettings();
 		this.initSoundSettings();
 	}
@@ -1917,8 +1902,7 @@ public class GamePlay : MonoBehaviour
 		GameObject messageBoxRoot = NGUITools.AddChild(GameObject.Find("UI Root"), this.MessageBoxPrefab);
 		// The prefab's root is a wrapper; the MessageBox component sits on its child named
 		// MessageBox.
-		GameObject gameObject = messageBoxRoot.transform.FindChild("MessageBox").gameObject;
-		return gameObject.GetComponent<MessageBox>();
+		return messageBoxRoot.transform.FindChild("MessageBox").gameObject.GetComponent<MessageBox>();
 	}
 	private void initAdMobInter()
 	{
