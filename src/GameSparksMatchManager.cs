@@ -110,12 +110,12 @@ public class GameSparksMatchManager : MonoBehaviour {
                         return;
                     }
                     Debug.Log("Find Match Response:" + response.JSONString);
-                    GSData selectedCategoryNameJson = response.ScriptData;
-                    string selectedCategoryName = selectedCategoryNameJson.GetString("selectedCategoryName");
+                    GSData scriptData = response.ScriptData;
+                    string selectedCategoryName = scriptData.GetString("selectedCategoryName");
                     // Both players read the same category, question count and first question from
                     // the server's response.
-                    int? nmbrOfQuestions = selectedCategoryNameJson.GetInt("nmbrOfQuestions");
-                    string firstQuestion = selectedCategoryNameJson.GetString("question");
+                    int? nmbrOfQuestions = scriptData.GetInt("nmbrOfQuestions");
+                    string firstQuestion = scriptData.GetString("question");
 
                     //***CHALLANGED PLAYER(ME) INFO
                     FindMatchResponse._Player challangedPlayer = response.Opponents.First();
@@ -167,8 +167,7 @@ public class GameSparksMatchManager : MonoBehaviour {
                         PlayerPrefs.SetString(PrefKeys.CHALLANGER_AVATAR_NAME, challangerPlayerAvatarName);
                         PlayerPrefs.SetString(PrefKeys.CHALLANGER_FACEBOOK_ID, challangerPlayerFacebookId);
                         PlayerPrefs.SetString(PrefKeys.QUESTION_CATEGORY_NAME, selectedCategoryName);
-                        // 1 marks this client as challenged, 0 as challenger.
-                        PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, 1);
+                        PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenged);
                     }else{
                         string challengedPlayerDisplayName = GameSparksLoginManager.displayName;
                         string challangedPlayerFacebookId = GameSparksLoginManager.facebookId;
@@ -197,20 +196,19 @@ public class GameSparksMatchManager : MonoBehaviour {
                         PlayerPrefs.SetString(PrefKeys.CHALLANGER_AVATAR_NAME, PlayerPrefs.GetString(PrefKeys.PLAYER1_AVATAR_NAME));
                         PlayerPrefs.SetString(PrefKeys.CHALLANGER_FACEBOOK_ID, challangedPlayerFacebookId);
                         PlayerPrefs.SetString(PrefKeys.QUESTION_CATEGORY_NAME, selectedCategoryName);
-                        PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE,0);
+                        PlayerPrefs.SetInt(PrefKeys.CHALLENGE_PLAYER_MODE, (int)ChallengePlayerMode.Challenger);
                         
                     }
                     
                  
                     //***END***CHALLANGED PLAYER(ME) INFO
-                    string challangedRecieverId = response.MatchId;
-                    // Mode 2 marks a networked match; the bot path uses mode 3.
-                    PlayerPrefs.SetInt(PrefKeys.GAME_MODE, 2);
+                    string matchId = response.MatchId;
+                    PlayerPrefs.SetInt(PrefKeys.GAME_MODE, (int)GameMode.FacebookFriends);
                     PlayerPrefs.SetString(PrefKeys.QUESTION_CATEGORY_NAME, selectedCategoryName);
                     PlayerPrefs.SetString(PrefKeys.CHALLANGE_BEGIN_QUESTION, firstQuestion);
                     // Value throws if the server left out the question count.
                     PlayerPrefs.SetInt(PrefKeys.NUMBER_OF_QUESTIONS, nmbrOfQuestions.Value);
-                    PlayerPrefs.SetString(PrefKeys.CHALLANGE_INSTANCE_ID, challangedRecieverId);
+                    PlayerPrefs.SetString(PrefKeys.CHALLANGE_INSTANCE_ID, matchId);
                     PlayerPrefs.SetString(PrefKeys.MATCHED_PLAYER_ID, challangedPlayer.Id);
                     PlayerPrefs.Save();
                  
@@ -248,7 +246,7 @@ public class GameSparksMatchManager : MonoBehaviour {
 
             }
             
-            PlayerPrefs.SetInt(PrefKeys.GAME_MODE, 2);
+            PlayerPrefs.SetInt(PrefKeys.GAME_MODE, (int)GameMode.FacebookFriends);
             PlayerPrefs.Save();
             findMatch(m_playerXp);
             // Set after the request is sent; the response resets it, so a reply that ran
@@ -367,17 +365,16 @@ public class GameSparksMatchManager : MonoBehaviour {
         }
        
         PlayerPrefs.SetInt(PrefKeys.MATCH_CREDITS, MainMenuV2.MatchCredits);
-        bool asa = checkLocalQuestionDatabase();
-        if (asa)
+        if (checkLocalQuestionDatabase())
         {            
-            int category = QuestionManager.Instance.GetRandomCategoryIndex();
-            PlayerPrefs.SetInt(PrefKeys.QUESTION_CATEGORY_INDEX, category);
+            int categoryIndex = QuestionManager.Instance.GetRandomCategoryIndex();
+            PlayerPrefs.SetInt(PrefKeys.QUESTION_CATEGORY_INDEX, categoryIndex);
             PlayerPrefs.SetString(PrefKeys.PLAYER1_DISPLAY_NAME, player1DisplayName);
             // The upper bound is exclusive, giving avatar names 1 to 12.
-            string player2 = UnityEngine.Random.Range(1, 13).ToString();
-            PlayerPrefs.SetString(PrefKeys.PLAYER2_AVATAR_NAME, player2);
+            string player2AvatarName = UnityEngine.Random.Range(1, 13).ToString();
+            PlayerPrefs.SetString(PrefKeys.PLAYER2_AVATAR_NAME, player2AvatarName);
             PlayerPrefs.SetString(PrefKeys.PLAYER2_DISPLAY_NAME, MainMenuV2.GenerateRandomName(false));
-            PlayerPrefs.SetInt(PrefKeys.GAME_MODE, 3);
+            PlayerPrefs.SetInt(PrefKeys.GAME_MODE, (int)GameMode.OnlineBot);
             // -1 means no fixed question count; play goes on until one side wins.
             PlayerPrefs.SetInt(PrefKeys.NUMBER_OF_QUESTIONS, -1);//Keep Playing Until One Win
             PlayerPrefs.Save();

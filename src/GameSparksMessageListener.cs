@@ -124,7 +124,7 @@ public class GameSparksMessageListener : MonoBehaviour
         if (_currentSceneName != "FacebookChallange" && _currentSceneName != "GameScene")
         {
             
-            PlayerPrefs.SetInt(PrefKeys.FACEBOOK_CHALLENGE_LOAD_MODE, 0);//Waiting Mode
+            PlayerPrefs.SetInt(PrefKeys.FACEBOOK_CHALLENGE_LOAD_MODE, (int)ManagerMode.AcceptedLoad);//Waiting Mode
             PlayerPrefs.SetString(PrefKeys.FACEBOOK_CHALLENGE_ACCEPTED_CHALLENGED_ID, challengedUserId);
             PlayerPrefs.SetString(PrefKeys.FACEBOOK_CHALLENGE_ACCEPTED_CHALLENGER_NAME, challengerPlayerName);
             Application.LoadLevel("FacebookChallange");

@@ -220,8 +220,8 @@ public class GameoverOffline : MonoBehaviour
         } else if(gameMode==GameMode.OfflineMultiPlayer) {
              googleAnalytics.LogScreen("Offline Friend Match");  
         }    
-        int category = QuestionManager.Instance.GetRandomCategoryIndex();
-        PlayerPrefs.SetInt(PrefKeys.QUESTION_CATEGORY_INDEX, category);
+        int categoryIndex = QuestionManager.Instance.GetRandomCategoryIndex();
+        PlayerPrefs.SetInt(PrefKeys.QUESTION_CATEGORY_INDEX, categoryIndex);
         PlayerPrefs.Save();
         SceneManager.LoadScene("GameScene"); 
     }
