@@ -161,10 +161,10 @@ public class GameSparksLoginManager
                             GSData scriptData = response.ScriptData.GetGSData("stats");
                             // xp and point must be present, or .Value throws. Missing win or lost
                             // counts default to 0.
-                            int xp = (int)scriptData.GetInt("xp").Value;
-                            int points = (int)scriptData.GetInt("point").Value;
-                            int win = (int)(!scriptData.GetInt("win").HasValue ? 0 : scriptData.GetInt("win").Value);
-                            int loose = (int)(!scriptData.GetInt("lost").HasValue ? 0 : scriptData.GetInt("lost").Value);
+                            int xp = scriptData.GetInt("xp").Value;
+                            int points = scriptData.GetInt("point").Value;
+                            int win = !scriptData.GetInt("win").HasValue ? 0 : scriptData.GetInt("win").Value;
+                            int loose = !scriptData.GetInt("lost").HasValue ? 0 : scriptData.GetInt("lost").Value;
                            
                             PlayerStats playerStats = new PlayerStats();
                             playerStats.Experience = xp;
@@ -199,12 +199,12 @@ public class GameSparksLoginManager
                                     }
                                     else
                                     {
-                                        playerStats.LeaderboardLine = (long)0;
+                                        playerStats.LeaderboardLine = 0;
                                     }
                                 }
                                 catch (Exception)
                                 {
-                                    playerStats.LeaderboardLine = (long)0;
+                                    playerStats.LeaderboardLine = 0;
                                 }
                                 finally
                                 {

@@ -17,7 +17,7 @@ public class PinTest : MonoBehaviour {
 		int layerMask = 1 << 9;
 		Debug.DrawRay(transform.position, -transform.up, Color.yellow);
 		// Uses the world position, as Pin does.
-		RaycastHit2D hit = Physics2D.Raycast((Vector2)transform.position, -transform.up, Mathf.Infinity, layerMask) ;
+		RaycastHit2D hit = Physics2D.Raycast(transform.position, -transform.up, Mathf.Infinity, layerMask) ;
 		if (hit) {
 			DebugPanel.Log ("Pin point", "Pin", hit.collider.name);
 		} else {

@@ -237,6 +237,6 @@ public class QuestionPanel : MonoBehaviour
 		{
 			shown[i] = m_revealed[i] ? m_answer[i] : '_';
 		}
-		AnswerLabel.text = string.Join(" ", new string(shown).ToCharArray());
+		AnswerLabel.text = string.Join(" ", shown);
 	}
 }
