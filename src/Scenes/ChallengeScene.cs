@@ -38,9 +38,9 @@ public static partial class Views
 		start.gameObject.AddComponent<AudioSource>();
 		start.CategoriesPopuList = View.Node<UIPopupList>("CategoriesPopuList", start.transform);
 		start.CategoriesPopuList.onChange.Add(new EventDelegate(start, "OnCategorySelected"));
-		UIPopupList questions = View.Node<UIPopupList>("NumberOfQuestionsPopupList", start.transform);
-		questions.items.AddRange(new string[] { "1", "2", "3" });
-		questions.onChange.Add(new EventDelegate(start, "OnNumberOfQuestionsSelected"));
+		UIPopupList questionCount = View.Node<UIPopupList>("NumberOfQuestionsPopupList", start.transform);
+		questionCount.items.AddRange(new string[] { "1", "2", "3" });
+		questionCount.onChange.Add(new EventDelegate(start, "OnNumberOfQuestionsSelected"));
 		View.Button("OnAcceptStartGame", start.transform, start, "OnAcceptStartGame");
 		View.Wire(start);
 		// No script opens the pre-match panel: the scene's button shows it, once a challenge's row

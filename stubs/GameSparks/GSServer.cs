@@ -101,8 +101,8 @@ namespace GameSparks.Core
 			if (!Available) return Parse("{\"error\":{\"error\":\"timeout\"}}");
 			GSData data = request.Data;
 			string key = request.Key;
-			string state = key + "." + data.GetString("state");
-			if (request is ListChallengeRequest && (replies.ContainsKey(state) || defaults.ContainsKey(state))) key = state;
+			string stateKey = key + "." + data.GetString("state");
+			if (request is ListChallengeRequest && (replies.ContainsKey(stateKey) || defaults.ContainsKey(stateKey))) key = stateKey;
 			string json;
 			if (replies.TryGetValue(key, out json)) return Authenticate(request, Parse(json));
 			if (key == "EVT_UPDATE_PLAYER_INFO")

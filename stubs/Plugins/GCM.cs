@@ -6,14 +6,14 @@ using UnityEngine;
 public static class GCM
 {
 	static string registrationId;
-	static Action<string> registered;
+	static Action<string> registeredCallback;
 
 	static GCM()
 	{
 		Engine.Resetting += delegate
 		{
 			registrationId = null;
-			registered = null;
+			registeredCallback = null;
 		};
 	}
 
@@ -25,13 +25,13 @@ public static class GCM
 	{
 		if (senderIds == null || senderIds.Length == 0) return;
 		registrationId = "gcm-" + senderIds[0];
-		if (registered != null) registered(registrationId);
+		if (registeredCallback != null) registeredCallback(registrationId);
 	}
 
 	/// <summary>Called back on each registration; at once when one has already happened.</summary>
 	public static void SetRegisteredCallback(Action<string> callback)
 	{
-		registered = callback;
+		registeredCallback = callback;
 		if (callback != null && registrationId != null) callback(registrationId);
 	}
 

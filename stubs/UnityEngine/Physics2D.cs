@@ -84,7 +84,7 @@ namespace UnityEngine
 			foreach (CircleCollider2D c in Object.FindObjectsOfType<CircleCollider2D>())
 			{
 				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				Vector2 center = c.transform.position + c.transform.rotation * (Vector3)c.offset;
+				Vector2 center = c.transform.position + c.transform.rotation * c.offset;
 				float r = c.radius * Math.Abs(c.transform.lossyScale.x);
 				Vector2 toCenter = center - origin;
 				float along = toCenter.x * d.x + toCenter.y * d.y;

@@ -172,8 +172,8 @@ namespace UnityEngine.Purchasing
 			StoreController controller = new StoreController(listener, builder.products.Select(d => new Product(d)).ToArray());
 			pending.Add(delegate
 			{
-				Object alive = listener as Object;
-				if (!ReferenceEquals(alive, null) && alive == null) return;
+				Object listenerObject = listener as Object;
+				if (!ReferenceEquals(listenerObject, null) && listenerObject == null) return;
 				listener.OnInitialized(controller, controller);
 			});
 		}
