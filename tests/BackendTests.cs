@@ -1,4 +1,4 @@
-// Issue 4: the backend: start-up against the stand-in server, the menu's stats, the leaderboard,
+// The backend: start-up against the stand-in server, the menu's stats, the leaderboard,
 // score posting, and the imported questions.
 using System.Collections.Generic;
 using System.Linq;

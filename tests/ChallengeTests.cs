@@ -1,4 +1,4 @@
-// Issue 7: friends and challenges: the FacebookChallange screen's lists, challenging, accepting with
+// Friends and challenges: the FacebookChallange screen's lists, challenging, accepting with
 // the ping handshake, the challenger's prompt, the start, invitations and notices, removing a friend
 // and the pre-match panel. The other players are the stand-in server's replies and pushed messages.
 using System;
@@ -78,7 +78,7 @@ public class ChallengeTests
 		Engine.Run(0.1f);
 	}
 
-	static string[] Shown(Component row)
+	static string[] ShownButtons(Component row)
 	{
 		return new[] { "BtnInvite", "BtnAccept", "BtnCancel" }.Where(b => row.transform.Find(b).gameObject.activeSelf).ToArray();
 	}
@@ -129,7 +129,7 @@ public class ChallengeTests
 		FriendEntry deniz = Rows("FriendsGrid").Single();
 		Assert.Equal("Deniz", deniz.DisplayNameLabel.text);
 		Assert.Equal("5", deniz.AvatarSprite.spriteName);
-		Assert.Equal(new[] { "BtnInvite" }, Shown(deniz));
+		Assert.Equal(new[] { "BtnInvite" }, ShownButtons(deniz));
 		Assert.True(Play.Shown("FacebookChallenge/RandomPlayerButton"));
 	}
 
@@ -151,7 +151,7 @@ public class ChallengeTests
 		Assert.InRange((DateTime.Parse(sent.GetString("expiryTime")) - now).TotalMinutes, 119, 121);
 		Assert.Equal("Challenge sent to Deniz.", Box());
 		Assert.Equal(lists + 1, Count("ListChallengeRequest"));
-		Assert.Equal(new[] { "BtnCancel" }, Shown(Row("IssuedChallengesGrid", "Deniz")));
+		Assert.Equal(new[] { "BtnCancel" }, ShownButtons(Row("IssuedChallengesGrid", "Deniz")));
 	}
 
 	[Fact]
@@ -161,8 +161,8 @@ public class ChallengeTests
 		ReceivedFromDeniz();
 		SetList("ISSUED", Challenge("ch2", Me, "Alex Morgan", ""), Avatar("Sam", "2"));
 		Open(MainMenuV2.MultiplayerListMode.ReceivedMatches);
-		Assert.Equal(new[] { "BtnAccept", "BtnCancel" }, Shown(Row("ReceivedChallengesGrid", "Deniz")));
-		Assert.Equal(new[] { "BtnCancel" }, Shown(Row("IssuedChallengesGrid", "Sam")));
+		Assert.Equal(new[] { "BtnAccept", "BtnCancel" }, ShownButtons(Row("ReceivedChallengesGrid", "Deniz")));
+		Assert.Equal(new[] { "BtnCancel" }, ShownButtons(Row("IssuedChallengesGrid", "Sam")));
 
 		SetList("RECEIVED", "", "");
 		int lists = Count("ListChallengeRequest");
@@ -246,33 +246,34 @@ public class ChallengeTests
 	{
 		// The accepting side is the challenged player, Player1.
 		Play.Start();
-		string me = PlayerPrefs.GetString(PrefKeys.SIGNED_IN_USERNAME);
+		string myName = PlayerPrefs.GetString(PrefKeys.SIGNED_IN_USERNAME);
 		ReceivedFromDeniz();
 		Open(MainMenuV2.MultiplayerListMode.ReceivedMatches);
 		Press(Row("ReceivedChallengesGrid", "Deniz"), "BtnAccept");
 		PushScript("MSG_CHALLENGER_GAMESTART_ACTION", "{\"actionType\":1}");
 		Engine.Run(3.5f);
-		Started(Deniz, "Deniz", Me, me);
+		Started(Deniz, "Deniz", Me, myName);
 		Assert.Equal("Starting the game with Deniz...", Box());
 		Assert.Equal(Deniz, PlayerPrefs.GetString(PrefKeys.MATCHED_PLAYER_ID));
 		Assert.Equal("LION", PlayerPrefs.GetString(PrefKeys.CHALLANGE_BEGIN_QUESTION));
 		Engine.Run(2f);
 		Assert.Equal("GameScene", Engine.ActiveScene);
 		Assert.Equal(0, PlayerPrefs.GetInt(PrefKeys.IS_MULTIPLAYER_MATCH_RANDOM, -1));
-		Assert.Equal(me, Play.Text("Player1/NameLabel"));
+		Assert.Equal(myName, Play.Text("Player1/NameLabel"));
 		Assert.Equal("Deniz", Play.Text("Player2/NameLabel"));
 
 		// The issuing side is the challenger, Player2.
 		Play.Start();
+		myName = PlayerPrefs.GetString(PrefKeys.SIGNED_IN_USERNAME);
 		PushScript("MSG_WAIT_FOR_AFTER_ACCEPT_CHALLENGE_EN", "{\"messageText\":\"\",\"challengedPlayerId\":\"" + Deniz + "\",\"challengerPlayerName\":\"Deniz\"}");
 		Engine.Run(4f);
 		Play.Click("MessageBox/PositiveButton");
-		Started(Me, me, Deniz, "Deniz");
+		Started(Me, myName, Deniz, "Deniz");
 		Assert.Equal("Starting the game with Deniz...", Box());
 		Assert.Equal(Deniz, PlayerPrefs.GetString(PrefKeys.MATCHED_PLAYER_ID));
 		Engine.Run(2f);
 		Assert.Equal("Deniz", Play.Text("Player1/NameLabel"));
-		Assert.Equal(me, Play.Text("Player2/NameLabel"));
+		Assert.Equal(myName, Play.Text("Player2/NameLabel"));
 	}
 
 	[Fact]
@@ -285,7 +286,7 @@ public class ChallengeTests
 		Play.Click("InvitationPopup/Container/ButtonsContainer/BtnLoadReceivedList");
 		Engine.Run(0.1f);
 		Assert.Equal("FacebookChallange", Engine.ActiveScene);
-		Assert.Equal(new[] { "BtnAccept", "BtnCancel" }, Shown(Row("ReceivedChallengesGrid", "Deniz")));
+		Assert.Equal(new[] { "BtnAccept", "BtnCancel" }, ShownButtons(Row("ReceivedChallengesGrid", "Deniz")));
 		Assert.False(Play.Shown("FacebookChallenge/RandomPlayerButton"));
 
 		SetList("RECEIVED", "", "");

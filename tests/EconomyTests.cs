@@ -1,4 +1,4 @@
-// Issue 8: the shop, the item collections, the store, match credits, ads and achievements.
+// The shop, the item collections, the store, match credits, ads and achievements.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -16,7 +16,7 @@ public class EconomyTests
 	static void Begin(int credits = 5)
 	{
 		Play.Reset();
-		set(ShopManager.Instance, "m_shopingItemsList", new List<int>());
+		SetPrivateField(ShopManager.Instance, "m_shopingItemsList", new List<int>());
 		typeof(StoreManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		typeof(StoreManager).GetField("m_StoreExtensionProvider", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		AchievementManager.Instance.PlayerRank = 0;
@@ -26,7 +26,7 @@ public class EconomyTests
 		Engine.Run(4f);
 	}
 
-	static void set(object owner, string field, object value)
+	static void SetPrivateField(object owner, string field, object value)
 	{
 		owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
 	}
@@ -136,12 +136,12 @@ public class EconomyTests
 		Assert.Equal(new[] { "10gem", "50gem", "100gem", "500gem", "1000gem", "2000gem", "500000coin", "100000coin", "200000coin", "1000000coin", "removeads", "unlimitedlife", "ingame_watchAd" },
 			Object.FindObjectsOfType<StoreItem>().Select(i => i.StoreItemModel.UnityProductId));
 		Assert.Equal("Watch a video", Play.Text("StoreEntry/InGameContainer/InGameTitleLabel"));
-		Click(Product("50gem"));
+		Click(Product(StoreManager.kProductIDConsumable_50gem));
 		Assert.Equal("20", Play.Text("Store/GemsLabel"));
 		Assert.Empty(Messages());
 
 		UnityPurchasing.TestPaid = true;
-		Click(Product("50gem"));
+		Click(Product(StoreManager.kProductIDConsumable_50gem));
 		Assert.Equal("70", Play.Text("Store/GemsLabel"));
 		Assert.Equal(70L, Stored("CURRENCIES").GetLong("gems"));
 		Assert.Equal(new[] { "50gem purchased. Thank you!" }, Messages());
@@ -241,7 +241,7 @@ public class EconomyTests
 		Assert.Equal(new[] { "10", "50", "100", "500", "1000", "2000", "500000", "100000", "200000", "1000000" },
 			Object.FindObjectsOfType<StoreItem>().Where(i => i.StoreItemModel.IsConsumable).Select(i => i.TitleLabel.text));
 		UnityPurchasing.TestPaid = true;
-		Click(Product("200000coin"));
+		Click(Product(StoreManager.kProductIDConsumable_200000coin));
 		Assert.Equal("200000", Play.Text("Store/CoinsLabel"));
 		Assert.Equal(200000L, Stored("CURRENCIES").GetLong("coins"));
 		Assert.Equal(20L, Stored("CURRENCIES").GetLong("gems"));
@@ -253,10 +253,10 @@ public class EconomyTests
 		Begin();
 		Play.Load("Store");
 		UnityPurchasing.TestPaid = true;
-		Click(Product("removeads"));
+		Click(Product(StoreManager.kProductIDNonConsumable_removeAds));
 		Assert.Equal(1, PlayerPrefs.GetInt(PrefKeys.STORE_PURCHASED_REMOVE_ADS));
 		Assert.True(MainMenuV2.bannerView.Destroyed);
-		Click(Product("unlimitedlife"));
+		Click(Product(StoreManager.kProductIDNonConsumable_unlimitedCredits));
 		Assert.Equal(1, PlayerPrefs.GetInt(PrefKeys.STORE_PURCHASED_UNLIMITED_CREDITS));
 		Assert.Equal(new[] { "removeads purchased. Thank you!", "unlimitedlife purchased. Thank you!" }, Messages());
 

@@ -1,4 +1,4 @@
-// Issue 9: Facebook sign-in from the menu, log-out, and Facebook players in matches, the results'
+// Facebook sign-in from the menu, log-out, and Facebook players in matches, the results'
 // share and the friends list's invite.
 using System.Linq;
 using Facebook.Unity;

@@ -1,4 +1,4 @@
-// Issue 5: offline play: the wheel, the question panel, the keyboards, the timers, the players,
+// Offline play: the wheel, the question panel, the keyboards, the timers, the players,
 // the power-ups and the computer opponent, and the offline game-over screen.
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Issue 6: online play. A random match or the bot, the network game, chat and friendship, the
+// Online play. A random match or the bot, the network game, chat and friendship, the
 // opponent going away, and the network game-over screen. The stand-in server's replies and pushed
 // MSG_* messages play the opponent's side.
 using System.Collections.Generic;
@@ -237,13 +237,13 @@ public class OnlineTests
 	public void ChatInPlayersColoursMutingAndFriendship()
 	{
 		Match(Lower);
-		string me = Play.Text("Player1/NameLabel");
+		string myName = Play.Text("Player1/NameLabel");
 		Type("hello");
-		Assert.Equal("[99ff00]" + me + ":[-] hello", Play.Text("ChatMessageList/TextLabel"));
+		Assert.Equal("[99ff00]" + myName + ":[-] hello", Play.Text("ChatMessageList/TextLabel"));
 		Assert.Equal("hello", Play.Last("EVT_CHAT").GetString("messageText"));
 		Assert.Equal(Lower, Play.Last("EVT_CHAT").GetString("otherPlayerId"));
 		Push("MSG_CHAT", "{\"messageText\":\"hi\"}");
-		Assert.Equal("[99ff00]" + me + ":[-] hello\n[dddddd]DENIZ:[-] hi", Play.Text("ChatMessageList/TextLabel"));
+		Assert.Equal("[99ff00]" + myName + ":[-] hello\n[dddddd]DENIZ:[-] hi", Play.Text("ChatMessageList/TextLabel"));
 		Play.Click("MuteChatButton");
 		Assert.True(Play.Shown("GamePlay/ChatMutedIndicatorSprite"));
 		Push("MSG_CHAT", "{\"messageText\":\"more\"}");
@@ -251,7 +251,7 @@ public class OnlineTests
 
 		Play.Click("RequestFriend");
 		Play.Click("MessageBox/PositiveButton");
-		Assert.Equal(Format("GamePlay_RequestFriendshipReceivedMessage", me), Play.Last("EVT_REQUEST_FRIENDSHIP").GetString("messageText"));
+		Assert.Equal(Format("GamePlay_RequestFriendshipReceivedMessage", myName), Play.Last("EVT_REQUEST_FRIENDSHIP").GetString("messageText"));
 		Assert.Equal(Localization.Get("GamePlay_friendship_request_sent"), Info());
 		Push("MSG_REQUEST_FRIENDSHIP", "{\"messageText\":\"DENIZ wants to be your friend.\"}");
 		Assert.Equal("DENIZ wants to be your friend.", Play.Text("MessageBox/MessageLabel"));
@@ -265,9 +265,9 @@ public class OnlineTests
 	public void FourMissedPingsEndTheGameAsTheOpponentsLeaving()
 	{
 		Match(Lower);
-		string me = Play.Text("Player1/NameLabel");
+		string myName = Play.Text("Player1/NameLabel");
 		Engine.Run(19.2f);
-		Assert.Equal(Format("GamePlay_NetworkPlayerTerminatedGame", "DENIZ", me), Play.Text("MessageBox/MessageLabel"));
+		Assert.Equal(Format("GamePlay_NetworkPlayerTerminatedGame", "DENIZ", myName), Play.Text("MessageBox/MessageLabel"));
 		Assert.Equal("status_offline", Play.Sprite("Player2/NetworkStatusSprite"));
 		Assert.Equal(Lower, Play.Last("EVT_XP_PENALTY").GetString("terminatedPlayerId"));
 		Play.Click("MessageBox/PositiveButton");
@@ -367,8 +367,9 @@ public class OnlineTests
 		Assert.Equal(250, GSServer.Stored(Me, "CURRENCIES").GetInt("coins"));
 	}
 
-	/// <summary>The game-over screen as a match leaves it: the scores and who quit, then loaded.</summary>
-	static void GameOver(ChallengePlayerMode mode, int xp1, int xp2, int score, bool random)
+	/// <summary>A match's end as the game-over screen reads it: the scores, the role and whether it
+	/// was random; the caller sets who quit and loads the screen.</summary>
+	static void SetUpGameOver(ChallengePlayerMode mode, int xp1, int xp2, int score, bool random)
 	{
 		Play.Start();
 		Play.Click("Help/BtnClose");
@@ -385,14 +386,14 @@ public class OnlineTests
 	public void GameOverRewardsByRoleAndWhoLeft()
 	{
 		// The challenger is Player2: a win of 12400 points gives 2 gems.
-		GameOver(ChallengePlayerMode.Challenger, -15, 15, 12400, true);
+		SetUpGameOver(ChallengePlayerMode.Challenger, -15, 15, 12400, true);
 		Play.Load("GameOver");
 		Engine.Run(3f);
 		Assert.Equal("2", Play.Text("GameOver/GameGemsLabel"));
 		Assert.Equal(22, GSServer.Stored(Me, "CURRENCIES").GetInt("gems"));
 
 		// A loss gives the coins but no gems.
-		GameOver(ChallengePlayerMode.Challenged, -15, 15, 12400, true);
+		SetUpGameOver(ChallengePlayerMode.Challenged, -15, 15, 12400, true);
 		Play.Load("GameOver");
 		Engine.Run(1f);
 		Assert.Equal(Localization.Get("GameOver_WinLooseTitle_Loose"), Play.Text("GameOver/WinLooseTitleLabel"));
@@ -401,14 +402,14 @@ public class OnlineTests
 		Assert.Equal(12400, GSServer.Stored(Me, "CURRENCIES").GetInt("coins"));
 
 		// The opponent leaving a challenge is a win without a match credit.
-		GameOver(ChallengePlayerMode.Challenger, 0, 0, 0, false);
+		SetUpGameOver(ChallengePlayerMode.Challenger, 0, 0, 0, false);
 		ScoreManager.Instance.Player1TerminatedGame = true;
 		Play.Load("GameOver");
 		Assert.Equal(Localization.Get("GameOver_WinLooseTitle_Win"), Play.Text("GameOver/WinLooseTitleLabel"));
 		Assert.Equal("5", Play.Text("GameOver/MatchCreditsLabel"));
 
 		// The one who left gets nothing and saves no stats.
-		GameOver(ChallengePlayerMode.Challenger, 0, 0, 500, true);
+		SetUpGameOver(ChallengePlayerMode.Challenger, 0, 0, 500, true);
 		ScoreManager.Instance.Player2TerminatedGame = true;
 		Play.Load("GameOver");
 		Engine.Run(0.5f);
@@ -419,7 +420,7 @@ public class OnlineTests
 	[Fact]
 	public void ALeftGameOverTakesNoLaterBalancesOrStats()
 	{
-		GameOver(ChallengePlayerMode.Challenged, 15, -15, 500, true);
+		SetUpGameOver(ChallengePlayerMode.Challenged, 15, -15, 500, true);
 		Play.Load("GameOver");
 		Engine.Run(1f);
 		UILabel coins = Play.Find("GameOver/PlayerCoinsLabel").GetComponent<UILabel>();
@@ -436,7 +437,7 @@ public class OnlineTests
 	[Fact]
 	public void GameOverPlaysOnlineAgainOnlyWhileACreditIsLeft()
 	{
-		GameOver(ChallengePlayerMode.Challenged, 15, -15, 0, true);
+		SetUpGameOver(ChallengePlayerMode.Challenged, 15, -15, 0, true);
 		Play.Load("GameOver");
 		ReplyFound(Higher);
 		Play.Click("GameOver/BtnPlayOnline");
@@ -455,14 +456,14 @@ public class OnlineTests
 	public void RolesFollowTheIdComparison()
 	{
 		Match(Lower);
-		string me = PlayerPrefs.GetString(PrefKeys.PLAYER1_DISPLAY_NAME);
+		string myName = PlayerPrefs.GetString(PrefKeys.PLAYER1_DISPLAY_NAME);
 		Assert.Equal((int)ChallengePlayerMode.Challenged, PlayerPrefs.GetInt(PrefKeys.CHALLENGE_PLAYER_MODE));
 		Assert.Equal(Me, PlayerPrefs.GetString(PrefKeys.CHALLANGED_USER_ID));
-		Assert.Equal(me, PlayerPrefs.GetString(PrefKeys.CHALLANGED_DISPLAY_NAME));
+		Assert.Equal(myName, PlayerPrefs.GetString(PrefKeys.CHALLANGED_DISPLAY_NAME));
 		Assert.Equal(Lower, PlayerPrefs.GetString(PrefKeys.CHALLANGER_USER_ID));
 		Assert.Equal("DENIZ", PlayerPrefs.GetString(PrefKeys.CHALLANGER_DISPLAY_NAME));
 		Assert.Equal("5", PlayerPrefs.GetString(PrefKeys.CHALLANGER_AVATAR_NAME));
-		Assert.Equal(me, Play.Text("Player1/NameLabel"));
+		Assert.Equal(myName, Play.Text("Player1/NameLabel"));
 		Assert.Equal("DENIZ", Play.Text("Player2/NameLabel"));
 		Assert.Equal("5", Play.Sprite("Player2/AvatarSprite"));
 	}

@@ -1,4 +1,4 @@
-// Issue 3: start-up, the main menu, the first run's help and profile editor, and the settings.
+// Start-up, the main menu, the first run's help and profile editor, and the settings.
 using GameSparks.Core;
 using UnityEngine;
 using Xunit;
@@ -120,7 +120,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void MenuButtonsOpenTheirScenesAndAchievementsLeadsBack()
+	public void MenuButtonsOpenTheirScenesWhichLeadBackToTheMenu()
 	{
 		Play.Start();
 		foreach (string scene in new string[] { "Leaderboard", "Shop", "Store", "Achievements" })
