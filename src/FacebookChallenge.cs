@@ -57,7 +57,7 @@ public class FacebookChallenge : MonoBehaviour
 		// At zero credits the transfer-credits dialog opens under the UI root and the caller must
 		// not start a match.
 		if (MainMenuV2.MatchCredits == 0) {
-			GameObject transferCreditsNGUI = NGUITools.AddChild (GameObject.Find ("UI Root"), TransferMatchCreditsPrefab);			
+			NGUITools.AddChild (GameObject.Find ("UI Root"), TransferMatchCreditsPrefab);			
 			return false;
 		}
 		

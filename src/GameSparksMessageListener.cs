@@ -82,18 +82,18 @@ public class GameSparksMessageListener : MonoBehaviour
         displayPopup(messageText, true);
 
     }
-    void onChallengeDeclined_MessageListener(ChallengeDeclinedMessage obj)
+    void onChallengeDeclined_MessageListener(ChallengeDeclinedMessage message)
     {
         
-        displayPopup(obj.Message, false);
+        displayPopup(message.Message, false);
         if (OnChallengeDeclinedReceived != null)
         {
             OnChallengeDeclinedReceived();
         }
     }
-    void onChallengeWithdrawn_MessageListener(ChallengeWithdrawnMessage obj)
+    void onChallengeWithdrawn_MessageListener(ChallengeWithdrawnMessage message)
     {       
-        displayPopup(obj.Message, false);
+        displayPopup(message.Message, false);
         if (OnChallengeWithdrawnReceived != null)
         {
             OnChallengeWithdrawnReceived();

@@ -167,9 +167,9 @@ public class Intro : MonoBehaviour {
 	}
 
 	private void requestCheckVersionService(){
-		new LogEventRequest_EVT_VERSION_CHECK().Send((response2) => {
+		new LogEventRequest_EVT_VERSION_CHECK().Send((response) => {
 
-			GSData scriptData = response2.ScriptData;
+			GSData scriptData = response.ScriptData;
 			// Without script data there is no version info, so startup proceeds instead of
 			// blocking.
 			if(scriptData == null){

@@ -524,7 +524,7 @@ public class MainMenuV2 : MonoBehaviour {
 	}
 
 	public void BtnHelp(){
-		GameObject  obj_help =NGUITools.AddChild(GameObject.Find("UI Root"),HelpPrefab);
+		NGUITools.AddChild(GameObject.Find("UI Root"),HelpPrefab);
 	}
 
 
