@@ -347,22 +347,22 @@ public class GamePlay : MonoBehaviour
 		if (this.keyboard != null && this.keyboard.done && !this.chatMessageSent && !this.isChatMuted && TouchScreenKeyboard.isSupported)
 		{
 			this.chatMessageSent = true;
-			string text = this.keyboard.text;
-			if (text != string.Empty && this.m_gameMode == GameMode.FacebookFriends)
+			string chatMessage = this.keyboard.text;
+			if (chatMessage != string.Empty && this.m_gameMode == GameMode.FacebookFriends)
 			{
 				if (this.m_challengePlayerMode == ChallengePlayerMode.Challenged)
 				{
-					this.updateChatView(GamePlay.ChatMessageFromMode.Player1, text);
+					this.updateChatView(GamePlay.ChatMessageFromMode.Player1, chatMessage);
 				}
 				else
 				{
-					this.updateChatView(GamePlay.ChatMessageFromMode.Player2, text);
+					this.updateChatView(GamePlay.ChatMessageFromMode.Player2, chatMessage);
 				}
-				this.m_networkManager.SendChatMessage(text);
+				this.m_networkManager.SendChatMessage(chatMessage);
 			}
-			else if (text != string.Empty && this.m_gameMode == GameMode.OnlineBot)
+			else if (chatMessage != string.Empty && this.m_gameMode == GameMode.OnlineBot)
 			{
-				this.updateChatView(GamePlay.ChatMessageFromMode.Player1, text);
+				this.updateChatView(GamePlay.ChatMessageFromMode.Player1, chatMessage);
 			}
 		}
 		// Bot games have no network manager, so loss of connectivity is detected by polling
@@ -732,18 +732,18 @@ public class GamePlay : MonoBehaviour
 	}
 	public void messagebox_positiveRequestFriend()
 	{
-		string text = string.Empty;
+		string invitationMessage = string.Empty;
 		if (this.m_challengePlayerMode == ChallengePlayerMode.Challenged)
 		{
-			text = string.Format(Localization.Get("GamePlay_RequestFriendshipReceivedMessage"), this.Player1.Name);
+			invitationMessage = string.Format(Localization.Get("GamePlay_RequestFriendshipReceivedMessage"), this.Player1.Name);
 		}
 		else if (this.m_challengePlayerMode == ChallengePlayerMode.Challenger)
 		{
-			text = string.Format(Localization.Get("GamePlay_RequestFriendshipReceivedMessage"), this.Player2.Name);
+			invitationMessage = string.Format(Localization.Get("GamePlay_RequestFriendshipReceivedMessage"), this.Player2.Name);
 		}
 		if (this.m_gameMode != GameMode.OnlineBot)
 		{
-			this.m_networkManager.SendFriendshipRequest(text);
+			this.m_networkManager.SendFriendshipRequest(invitationMessage);
 		}
 		this.InfoPanel.DisplayMessage(Localization.Get("GamePlay_friendship_request_sent"));
 	}
@@ -1638,16 +1638,16 @@ public class GamePlay : MonoBehaviour
 	public void BtnRequestFriendship()
 	{
 		MessageBox messageBox = this.instantiateMessageBox();
-		string text = string.Empty;
+		string message = string.Empty;
 		if (this.m_challengePlayerMode == ChallengePlayerMode.Challenged)
 		{
-			text = string.Format(Localization.Get("GamePlay_request_friendship"), this.Player2.Name);
+			message = string.Format(Localization.Get("GamePlay_request_friendship"), this.Player2.Name);
 		}
 		else if (this.m_challengePlayerMode == ChallengePlayerMode.Challenger)
 		{
-			text = string.Format(Localization.Get("GamePlay_request_friendship"), this.Player1.Name);
+			message = string.Format(Localization.Get("GamePlay_request_friendship"), this.Player1.Name);
 		}
-		messageBox.ShowMessage(this, "messagebox_positiveRequestFriend", null, text);
+		messageBox.ShowMessage(this, "messagebox_positiveRequestFriend", null, message);
 	}
 	public void BtnBackToMenu()
 	{
